@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+public class CreditsFeedback : MonoBehaviour
+{
+	public static CreditsFeedback instance;
+	public GameObject creditsCirclePrefab;
+	public RectTransform canvasRect;
+
+	private void Awake()
+	{
+		CreditsFeedback.instance = this;
+	}
+
+	public static void Show(TriggerCredits trigger)
+	{
+		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(CreditsFeedback.instance.creditsCirclePrefab);
+		gameObject.transform.SetParent(CreditsFeedback.instance.transform, false);
+		gameObject.GetComponent<CreditsCircle>().PlayFoundAnimation(trigger);
+	}
+}

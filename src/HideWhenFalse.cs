@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HideWhenFalse : PropertyAttribute
+{
+    public readonly string hideBoolean;
+    public HideWhenFalse(string booleanName)
+    {
+        hideBoolean = booleanName;
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using System;
+
+[AttributeUsage(System.AttributeTargets.Method)]
+public class InspectorButton : PropertyAttribute { }

@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class SortingFucker : MonoBehaviour {
+
+    bool sortFucked = false;
+    Dictionary<SpriteRenderer, int> sortedObjects = new Dictionary<SpriteRenderer, int>();
+
+    void Start () {
+		
+	}
+
+	// Update is called once per frame
+	void Update () {
+		if(Sett.ings.enableDebugShortkeys && Input.GetKey(KeyCode.LeftAlt) && Input.GetKeyDown(KeyCode.S)) {
+			ToggleEverythingSorted();
+		}
+	}
+
+	void ToggleEverythingSorted() {
+		SpriteRenderer[] everything = FindObjectsOfType<SpriteRenderer>();
+
+		if (sortFucked) {
+
+			for (int i = 0; i < everything.Length; i++) {
+				everything[i].sortingOrder = sortedObjects[everything[i]];
+			}
+
+			sortedObjects.Clear();
+            sortFucked = false;
+
+        } else {
+
+			for (int i = 0; i < everything.Length; i++) {
+                sortedObjects.Add(everything[i], everything[i].sortingOrder);
+                everything[i].sortingOrder = 0;
+			}
+
+			sortFucked = true;
+		}
+	}
+}
