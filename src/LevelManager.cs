@@ -236,6 +236,7 @@ public class LevelManager : MonoBehaviour {
 	}
 
 	public static void LoadLevelAfterInBetween() {
+		LevelManager.loadInBetween = string.Empty;
 		LoadLevel(levelToLoadAfterInBetween);
 	}
 

@@ -156,7 +156,7 @@ namespace MiniatureTools
             return r.ToArray();
         }
 
-        public static void SortDepthRelativeToOutmost(SpriteRenderer[] spriteRenderers, int outmost, bool push)
+        public static void SortDepthRelativeToOutmost(SpriteRenderer[] spriteRenderers, int outmost, bool push = false)
         {
             if (spriteRenderers.Length == 1)
             {

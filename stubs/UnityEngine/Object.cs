@@ -1,0 +1,66 @@
+// Stand-in for the game engine: the base of every engine object (naming, destroy, instantiate, find).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+    public class Object {
+        internal bool m_Destroyed;
+        string m_Name = "";
+
+        public string name {
+            get => this is Component c ? c.gameObject.name : m_Name;
+            set { if (this is Component c) c.gameObject.name = value; else m_Name = value ?? ""; }
+        }
+
+        // A destroyed object compares equal to null and is false as a bool, as in the engine.
+        public static implicit operator bool(Object o) => o is not null && !o.m_Destroyed;
+        static bool Same(Object a, Object b) {
+            if (a is null) return b is null || b.m_Destroyed;
+            if (b is null) return a.m_Destroyed;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator ==(Object a, Object b) => Same(a, b);
+        public static bool operator !=(Object a, Object b) => !Same(a, b);
+        public override bool Equals(object other) => other is Object o ? Same(this, o) : other == null && m_Destroyed;
+        public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+        public override string ToString() => name + " (" + GetType().FullName + ")";
+        internal Object ShallowCopy() => (Object)MemberwiseClone();
+
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+        public static void Destroy(Object obj, float t) { if (obj is not null) Engine.pendingDestroys.Add((obj, Engine.time + t)); }
+        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
+        public static void DontDestroyOnLoad(Object target) {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go == null) return;
+            if (go.transform.parent != null) { Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects."); return; }
+            go.m_Scene = SceneManagement.SceneManager.dontDestroyScene;
+        }
+
+        public static Object Instantiate(Object original) => Engine.Clone(original, null, true, null, default);
+        public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, parent, false, null, default);
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Engine.Clone(original, parent, instantiateInWorldSpace, null, default);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, null, true, position, rotation);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Engine.Clone(original, parent, true, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate(original, parent, false);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, worldPositionStays, null, default);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, true, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Clone(original, parent, true, position, rotation);
+
+        // Over active objects only (components enabled or not), in creation order.
+        public static Object[] FindObjectsOfType(Type type) => Engine.FindAll(type).ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).ConvertAll(o => (T)o).ToArray();
+        public static Object FindObjectOfType(Type type) { List<Object> l = Engine.FindAll(type); return l.Count > 0 ? l[0] : null; }
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+    }
+}
+
+namespace UnityEngine {
+    public class TextAsset : Object {
+        readonly string m_Text;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { m_Text = text ?? ""; }
+        public string text => m_Text;
+        public override string ToString() => m_Text;
+    }
+}

@@ -1,0 +1,73 @@
+// Stand-in for the game engine: Canvas and the UnityEngine.UI components, as bookkeeping (nothing is drawn).
+// A canvas in ScreenSpaceOverlay mode or without worldCamera is in screen pixels; otherwise it goes through worldCamera.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine {
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    public class Canvas : Behaviour {
+        public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
+        public Camera worldCamera { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingOrder { get; set; }
+
+        public Canvas rootCanvas {
+            get {
+                Canvas root = this;
+                for (Transform t = transform.parent; t != null; t = t.parent) {
+                    Canvas c = t.GetComponent<Canvas>();
+                    if (c != null) root = c;
+                }
+                return root;
+            }
+        }
+
+        // The camera that maps this canvas to the screen; null: the canvas is in screen pixels.
+        internal Camera screenCamera {
+            get {
+                Canvas root = rootCanvas;
+                return root.renderMode == RenderMode.ScreenSpaceOverlay ? null : root.worldCamera;
+            }
+        }
+
+        public static void ForceUpdateCanvases() { } // layout is never deferred here
+    }
+}
+
+namespace UnityEngine.UI {
+    public abstract class Graphic : MonoBehaviour {
+        public virtual Color color { get; set; } = Color.white;
+        public virtual bool raycastTarget { get; set; } = true;
+        public Canvas canvas => GetComponentInParent<Canvas>();
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+
+    public class Image : Graphic {
+        public Sprite sprite { get; set; }
+
+        public virtual void SetNativeSize() {
+            if (sprite != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+        }
+    }
+
+    public class Text : Graphic {
+        public virtual string text { get; set; } = "";
+    }
+
+    public class Selectable : MonoBehaviour {
+        public bool interactable { get; set; } = true;
+    }
+
+    public class Button : Selectable {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        // A click of the pointer on the button: onClick runs when the button is active, enabled and interactable.
+        public virtual void OnPointerClick(PointerEventData eventData) {
+            if (isActiveAndEnabled && interactable) onClick.Invoke();
+        }
+    }
+}
