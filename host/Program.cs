@@ -18,7 +18,6 @@ public static class Program
 	const string Help = "commands: tap X Y | drag X1 Y1 X2 Y2 | click NAME | key K... | scroll D | wait SECONDS | dump | quit";
 
 	static TextWriter output;
-	static Vector3 pointer;		// where the mouse or finger last was, screen pixels
 
 	public static int Main(string[] args)
 	{
@@ -57,8 +56,7 @@ public static class Program
 		EngineHost.platform = p;
 		EngineHost.frameTime = 1f / 60f;
 		EngineHost.log = line => output.WriteLine(line);
-		pointer = new Vector3(EngineHost.screenWidth / 2f, EngineHost.screenHeight / 2f, 0f);
-		EngineHost.mousePosition = pointer;
+		EngineHost.mousePosition = new Vector3(EngineHost.screenWidth / 2f, EngineHost.screenHeight / 2f, 0f);
 		Scenes.RegisterAll();
 		SceneManager.sceneLoaded += (s, mode) => output.WriteLine("[Scene] " + s.name + " loaded" + (mode == LoadSceneMode.Additive ? " beside" : ""));
 
@@ -111,7 +109,7 @@ public static class Program
 	static bool Do(string line)
 	{
 		string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-		if (w.Length == 0 || w[0].StartsWith("#")) return true;
+		if (w.Length == 0) return true;
 		try {
 			switch (w[0].ToLowerInvariant()) {
 			case "tap":
@@ -194,7 +192,6 @@ public static class Program
 
 	static void Press(Vector3 at)
 	{
-		pointer = at;
 		EngineHost.mousePosition = at;
 		if (touch) EngineHost.touches = new List<Touch> { new Touch { fingerId = 0, position = at } };
 		else EngineHost.mouseButtons[0] = true;
@@ -202,7 +199,6 @@ public static class Program
 
 	static void Move(Vector3 at)
 	{
-		pointer = at;
 		EngineHost.mousePosition = at;
 		if (touch) EngineHost.touches = new List<Touch> { new Touch { fingerId = 0, position = at } };
 	}
@@ -234,6 +230,7 @@ public static class Program
 	{
 		List<GameObject> roots = EngineHost.AllGameObjects().Where(g => g && g.activeSelf && g.transform.parent == null).ToList();
 		StringBuilder sb = new StringBuilder();
+		sb.Append("time ").Append(F(Time.time)).Append(" s, frame ").Append(Time.frameCount).AppendLine();
 		foreach (IGrouping<string, GameObject> scene in roots.GroupBy(g => g.scene.name)) {
 			sb.Append("[").Append(scene.Key).Append(scene.Key == SceneManager.GetActiveScene().name ? "] (active)" : "]").AppendLine();
 			foreach (GameObject g in scene) Dump(g.transform, 1, sb);

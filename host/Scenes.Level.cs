@@ -8,7 +8,7 @@ using MiniatureTools;
 public static partial class Scenes
 {
 	// Where a level's five targets stand, in world units; the camera starts at 0,0 seeing 10 high.
-	public static readonly Vector2[] targetPoints = { new Vector2(-6f, 2.5f), new Vector2(-3f, -2f), new Vector2(0f, 1f), new Vector2(3f, -2.5f), new Vector2(6f, 2f) };
+	static readonly Vector2[] targetPoints = { new Vector2(-6f, 2.5f), new Vector2(-3f, -2f), new Vector2(0f, 1f), new Vector2(3f, -2.5f), new Vector2(6f, 2f) };
 	static readonly string[] targetNames = { "Ada", "Bo", "Cleo", "Dex", "Eve", "Finn", "Gus", "Hana", "Ivo", "Jade", "Kai", "Lou", "Mo", "Nia", "Oz" };
 	static readonly string[] poses = { "Idle", "Wave", "Sit", "Dance", "LookAround" };
 
@@ -31,7 +31,6 @@ public static partial class Scenes
 			Character c = NewCharacter(targetNames[(index * 2 + i) % targetNames.Length], null, targetPoints[i].x, targetPoints[i].y, poses[i]);
 			Findable f = Add<Findable>(c.gameObject);
 			f.listOrder = i;
-			f.componentsToRemoveInInterface = new MonoBehaviour[0];
 		}
 		RandomizerFor(null);
 	}
@@ -99,6 +98,11 @@ public static partial class Scenes
 		a.framesPerSecond = 12;
 		a.loop = false;
 		a.randomTimeOffset = false;
+		Timer t = Add<Timer>(go);
+		t.isRunning = true;
+		t.defaultTime = 0.5f;
+		a.emptySpriteOnStop = true;
+		t.onTimerEnd.AddListener(a.Stop);
 		return go;
 	}
 
@@ -118,7 +122,7 @@ public static partial class Scenes
 		RectTransform view = Ui("TargetsScroll", panel, 0f, 0f, 1400f, 160f);
 		ScrollHorizontalBase scroll = Application.platform == RuntimePlatform.tvOS ? (ScrollHorizontalBase)Add<ScrollHorizontalTvOS>(view.gameObject) : Add<ScrollHorizontalTouch>(view.gameObject);
 		scroll.content = Ui("Content", view, 0f, 0f, 0f, 160f);
-		scroll.window = view;
+		scroll.window = Ui("Window", view, 0f, 0f, 1400f, 160f);
 		scroll.OnRectQuickTap.AddListener(tp.OpenTargetInfo);
 		tp.scroll = scroll;
 		RectTransform preview = Img("TargetPreview", prefabs, 0f, 0f, 180f, 160f, Spr("TargetPreviewBackground", 180, 160)).rectTransform;

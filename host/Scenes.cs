@@ -13,7 +13,7 @@ using I2.Loc;
 
 public static partial class Scenes
 {
-	public const string inGame = "Additive-InGame";
+	const string inGame = "Additive-InGame";
 
 	// Registers a builder for each scene name the game loads.
 	public static void RegisterAll()
@@ -24,6 +24,7 @@ public static partial class Scenes
 			Register(l, () => Level(l));
 		}
 		Register(inGame, InGame);
+		// the levels with an epilogue, as LevelManager lists them (privately)
 		string[] epilogues = (string[])typeof(LevelManager).GetField("epilogues", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		foreach (string level in epilogues) {
 			string l = level + "Epilogue";
@@ -241,7 +242,7 @@ public static partial class Scenes
 		RectTransform content = Ui("Content", view, 0f, 0f, levels.Length * 300f, 400f);
 		ScrollHorizontalTouch scroll = Add<ScrollHorizontalTouch>(view.gameObject);
 		scroll.content = content;
-		scroll.window = view;
+		scroll.window = Ui("Window", view, 0f, 0f, EngineHost.screenWidth, 500f);
 		for (int i = 0; i < levels.Length; i++) {
 			Button b = Btn(levels[i], content, (i - (levels.Length - 1) / 2f) * 300f, 0f, 260f, 360f);
 			b.GetComponent<Image>().sprite = Spr(levels[i] + "Picture", 260, 360);

@@ -21,7 +21,7 @@ public class Shaker : ValueBehaviour
         {
             timer += Time.deltaTime;
         }
-        else if (timer > spf)
+        else if (timer >= spf)
         {
             timer -= spf;
             transform.localPosition = startPosition - (Vector3)shakeIntensity * 0.5f + new Vector3(Random.value * shakeIntensity.x * currentValue, Random.value * shakeIntensity.y * currentValue, 0);

@@ -157,7 +157,7 @@ public class SpriteSwapAnimator : ValueBehaviour
         {
             timer += Time.deltaTime;
         }
-        else if (timer > delay)
+        else if (timer >= delay)
         {
             // Subtracting the delay carries the leftover time into the next frame, so the timing
             // doesn't drift.

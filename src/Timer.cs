@@ -15,7 +15,7 @@ public class Timer : MonoBehaviour
     {
         if (isRunning)
         {
-            StartTimer(defaultTime);
+            StartCoroutine(Timing(defaultTime));
         }
 
     }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public class UpdateCheck : MonoBehaviour {
 
-	const string updateCheckURL = "https://downloads.example/apps/game/manifest.plist";
+	static string updateCheckURL = "https://downloads.example/apps/game/manifest.plist";
 	const string installURL = "itms-services://?action=download-manifest&url=https://downloads.example/apps/game/manifest.plist";
 
 	public GameObject updateNotificationPanel;

@@ -31,7 +31,7 @@ namespace UnityEngine {
         public static string persistentDataPath { get { System.IO.Directory.CreateDirectory(EngineHost.persistentDataPath); return EngineHost.persistentDataPath; } }
         public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
-        public static ApplicationInstallMode installMode => isEditor ? ApplicationInstallMode.Editor : ApplicationInstallMode.Unknown;
+        public static ApplicationInstallMode installMode => isEditor ? ApplicationInstallMode.Editor : EngineHost.installMode;
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
         public static void Quit() => EngineHost.Quit();
     }

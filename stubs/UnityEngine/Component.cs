@@ -1,5 +1,4 @@
 // Stand-in for the game engine: Component, Behaviour and MonoBehaviour (scripts), with coroutines and Invoke.
-using System;
 using System.Collections;
 
 namespace UnityEngine {
@@ -9,21 +8,16 @@ namespace UnityEngine {
 
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject.m_Transform;
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
         public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentInParent<T>(includeInactive);
+        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 
-        public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
     }
 
     public class Behaviour : Component {
@@ -39,7 +33,7 @@ namespace UnityEngine {
         // Runs at once up to the first yield; the engine refuses on an inactive object.
         public Coroutine StartCoroutine(IEnumerator routine) {
             if (!gameObject.activeInHierarchy) {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
             var co = new Coroutine(this, routine);
@@ -54,14 +48,8 @@ namespace UnityEngine {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
-            Coroutine co = StartCoroutine(routine);
-            if (co != null) co.m_MethodName = methodName;
-            return co;
+            return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null));
         }
-        public void StopCoroutine(Coroutine routine) => routine?.Stop();
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine co in Engine.coroutines) if (co.m_Owner == this && co.m_Routine == routine) co.Stop(); }
-        public void StopCoroutine(string methodName) { foreach (Coroutine co in Engine.coroutines) if (co.m_Owner == this && co.m_MethodName == methodName) co.Stop(); }
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
 
         // Runs even while the behaviour is disabled or its object inactive, as in the engine.

@@ -100,7 +100,7 @@ namespace UnityEngine {
                 }
             EachStarted("LateUpdate");
             foreach (Component c in components.ToArray())
-                if (c.m_EnabledState && !c.m_Destroyed && FindMethod(c.GetType(), "OnRenderImage", 2) != null && c.GetComponent(typeof(Camera)) != null)
+                if (c.m_EnabledState && !c.m_Destroyed && FindMethod(c.GetType(), "OnRenderImage", 2) != null && c.m_GameObject.GetComponent(typeof(Camera)) != null)
                     Message(c, "OnRenderImage", null, null);
             foreach (Coroutine co in coroutines.ToArray())
                 if (!co.m_Done && co.m_Wait is WaitForEndOfFrame) Advance(co);
@@ -232,7 +232,7 @@ namespace UnityEngine {
         // ---- Instantiate: clone the hierarchy, point references inside it at the clones, then Awake/OnEnable
         static readonly object Keep = new object();
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion rot) {
+        internal static Object Clone(Object original, Vector3? pos, Quaternion rot) {
             if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.m_GameObject;
             if (src == null) { Object copy = original.ShallowCopy(); copy.name = original.name + "(Clone)"; return copy; }
@@ -241,11 +241,8 @@ namespace UnityEngine {
             GameObject root = CopyTree(src, map, pairs);
             foreach (var (from, to) in pairs) CopyFields(from, to, map);
             root.name = src.name + "(Clone)";
-            Transform rt = root.m_Transform, st = src.m_Transform;
-            Vector3 wp = pos ?? st.position;
-            Quaternion wr = pos.HasValue ? rot : st.rotation;
-            rt.Link(parent);
-            if (worldStays) { rt.position = wp; rt.rotation = wr; }
+            root.m_Transform.m_LocalPosition = pos ?? src.m_Transform.position;
+            root.m_Transform.m_LocalRotation = pos.HasValue ? rot : src.m_Transform.rotation;
             foreach (var (_, to) in pairs) FillDefaults(to, 0);
             RefreshTree(root);
             return (Object)map[original];
@@ -272,7 +269,7 @@ namespace UnityEngine {
             if (from is Transform ft) {
                 var tt = (Transform)to;
                 tt.m_LocalPosition = ft.m_LocalPosition; tt.m_LocalRotation = ft.m_LocalRotation; tt.m_LocalScale = ft.m_LocalScale;
-                if (ft is RectTransform fr && tt is RectTransform tr) { tr.sizeDelta = fr.sizeDelta; tr.pivot = fr.pivot; tr.anchorMin = fr.anchorMin; tr.anchorMax = fr.anchorMax; }
+                if (ft is RectTransform fr && tt is RectTransform tr) { tr.sizeDelta = fr.sizeDelta; tr.pivot = fr.pivot; }
                 return;
             }
             if (from is Behaviour fb) ((Behaviour)to).m_Enabled = fb.m_Enabled;

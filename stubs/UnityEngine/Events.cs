@@ -12,7 +12,6 @@ namespace UnityEngine.Events {
     public abstract class UnityEventBase {
         internal List<Delegate> m_Calls = new List<Delegate>();
         public int GetPersistentEventCount() => m_Calls.Count;
-        public void RemoveAllListeners() => m_Calls.Clear();
         // Listeners added while the event runs wait for the next Invoke.
         internal Delegate[] Calls => m_Calls.ToArray();
     }
@@ -20,14 +19,12 @@ namespace UnityEngine.Events {
     [Serializable]
     public class UnityEvent : UnityEventBase {
         public void AddListener(UnityAction call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
         public void Invoke() { foreach (Delegate d in Calls) ((UnityAction)d)(); }
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase {
         public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
         public void Invoke(T0 arg0) { foreach (Delegate d in Calls) ((UnityAction<T0>)d)(arg0); }
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine {
         internal bool m_Active = true;
         internal SceneData m_Scene; // meaningful on root objects; children belong to their root's scene
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) {
             this.name = name;
             m_Scene = SceneManager.creatingScene ?? SceneManager.activeScene;
@@ -63,28 +62,21 @@ namespace UnityEngine {
             return null;
         }
         public T[] GetComponents<T>() => m_Components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
-        public Component[] GetComponents(Type type) => m_Components.FindAll(type.IsInstanceOfType).ToArray();
 
         // This object and its descendants, depth first; inactive ones only when asked.
-        public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) {
-            List<Component> l = Engine.InChildren(this, type, includeInactive, true);
-            return l.Count > 0 ? l[0] : null;
+        public T GetComponentInChildren<T>() {
+            List<Component> l = Engine.InChildren(this, typeof(T), false, true);
+            return l.Count > 0 ? (T)(object)l[0] : default;
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Engine.InChildren(this, typeof(T), includeInactive, false).ConvertAll(c => (T)(object)c).ToArray();
-        public T GetComponentInParent<T>(bool includeInactive = false) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        public Component GetComponentInParent(Type type, bool includeInactive = false) {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) {
-                    Component c = t.gameObject.GetComponent(type);
-                    if (c != null) return c;
-                }
-            return null;
+        // This object and its ancestors, active ones only.
+        public T GetComponentInParent<T>() {
+            for (Transform t = m_Transform; t is not null; t = t.m_Parent)
+                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent(typeof(T)) is T c) return c;
+            return default;
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         // To every component of an active object that has the method (private ones too).
         public void SendMessage(string methodName, object value, SendMessageOptions options) {
             bool received = false;

@@ -8,7 +8,6 @@ namespace UnityEngine {
     public struct Touch {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -36,8 +35,7 @@ namespace UnityEngine {
             foreach (Touch t in EngineHost.touches) {
                 Touch n = t;
                 bool had = lastTouches.TryGetValue(t.fingerId, out Vector2 last);
-                n.deltaPosition = had ? t.position - last : Vector2.zero;
-                n.phase = !had ? TouchPhase.Began : n.deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+                n.phase = !had ? TouchPhase.Began : t.position == last ? TouchPhase.Stationary : TouchPhase.Moved;
                 now[t.fingerId] = t.position;
                 list.Add(n);
             }
@@ -60,16 +58,11 @@ namespace UnityEngine {
         public static Vector2 mouseScrollDelta => scroll;
 
         public static int touchCount => frameTouches.Length;
-        public static Touch[] touches => (Touch[])frameTouches.Clone();
         public static Touch GetTouch(int index) => frameTouches[index];
-        public static bool touchSupported => Application.isMobilePlatform || Application.platform == RuntimePlatform.tvOS;
-        public static bool mousePresent => !touchSupported;
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !prevKeys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && prevKeys.Contains(key);
         public static bool anyKey => keys.Count > 0 || mouse.Any(b => b);
-        public static bool anyKeyDown => keys.Any(k => !prevKeys.Contains(k)) || Enumerable.Range(0, 3).Any(GetMouseButtonDown);
 
         public static bool GetButton(string buttonName) => buttons.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => buttons.Contains(buttonName) && !prevButtons.Contains(buttonName);

@@ -9,13 +9,11 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine {
     public static class JsonUtility {
-        static JsonSerializerOptions Options(bool pretty) => new JsonSerializerOptions {
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions {
             IncludeFields = true,
-            WriteIndented = pretty,
             NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
             TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { FieldsOnly } },
         };
-        static readonly JsonSerializerOptions compact = Options(false), indented = Options(true);
 
         static void FieldsOnly(JsonTypeInfo info) {
             if (info.Kind != JsonTypeInfoKind.Object) return;
@@ -32,9 +30,7 @@ namespace UnityEngine {
                 info.CreateObject = () => RuntimeHelpers.GetUninitializedObject(info.Type);
         }
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) =>
-            obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? indented : compact);
-        public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, compact);
+        public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options);
+        public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, options);
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the game engine: the base of every engine object (naming, destroy, instantiate, find).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -26,9 +25,8 @@ namespace UnityEngine {
         public override string ToString() => name + " (" + GetType().FullName + ")";
         internal Object ShallowCopy() => (Object)MemberwiseClone();
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t) { if (obj is not null) Engine.pendingDestroys.Add((obj, Engine.time + t)); }
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
+        // Deferred to the end of the frame (or t seconds later), as in the engine.
+        public static void Destroy(Object obj, float t = 0f) { if (obj is not null) Engine.pendingDestroys.Add((obj, Engine.time + t)); }
         public static void DontDestroyOnLoad(Object target) {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
@@ -36,31 +34,18 @@ namespace UnityEngine {
             go.m_Scene = SceneManagement.SceneManager.dontDestroyScene;
         }
 
-        public static Object Instantiate(Object original) => Engine.Clone(original, null, true, null, default);
-        public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, parent, false, null, default);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Engine.Clone(original, parent, instantiateInWorldSpace, null, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Engine.Clone(original, parent, true, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, worldPositionStays, null, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Clone(original, parent, true, position, rotation);
+        // The clone is a root object where the original is (or at the given place), named "<name>(Clone)".
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, default);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, position, rotation);
 
         // Over active objects only (components enabled or not), in creation order.
-        public static Object[] FindObjectsOfType(Type type) => Engine.FindAll(type).ToArray();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).ConvertAll(o => (T)o).ToArray();
-        public static Object FindObjectOfType(Type type) { List<Object> l = Engine.FindAll(type); return l.Count > 0 ? l[0] : null; }
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static T FindObjectOfType<T>() where T : Object { List<Object> l = Engine.FindAll(typeof(T)); return l.Count > 0 ? (T)l[0] : null; }
     }
-}
 
-namespace UnityEngine {
     public class TextAsset : Object {
         readonly string m_Text;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { m_Text = text ?? ""; }
         public string text => m_Text;
-        public override string ToString() => m_Text;
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
 
         // The shape's outline in world x, y.
         internal abstract Vector2[] WorldOutline();

@@ -8,7 +8,6 @@ namespace UnityEngine.SceneManagement {
 
     internal sealed class SceneData {
         internal readonly string name;
-        internal bool loaded = true;
         internal SceneData(string name) { this.name = name; }
     }
 
@@ -16,18 +15,12 @@ namespace UnityEngine.SceneManagement {
         readonly SceneData m_Data;
         internal Scene(SceneData data) { m_Data = data; }
         public string name => m_Data?.name;
-        public bool isLoaded => m_Data != null && m_Data.loaded;
-        public static bool operator ==(Scene a, Scene b) => a.m_Data == b.m_Data;
-        public static bool operator !=(Scene a, Scene b) => a.m_Data != b.m_Data;
-        public override bool Equals(object o) => o is Scene s && s.m_Data == m_Data;
-        public override int GetHashCode() => m_Data?.GetHashCode() ?? 0;
     }
 
     public static class SceneManager {
         internal static SceneData activeScene = new SceneData(""), creatingScene;
         internal static readonly SceneData dontDestroyScene = new SceneData("DontDestroyOnLoad");
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        static readonly List<SceneData> loadedScenes = new List<SceneData> { activeScene };
         static readonly List<(string name, LoadSceneMode mode)> pending = new List<(string, LoadSceneMode)>();
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
@@ -54,11 +47,8 @@ namespace UnityEngine.SceneManagement {
             if (mode == LoadSceneMode.Single) {
                 foreach (GameObject go in Engine.objects.ToArray())
                     if (!go.m_Destroyed && go.m_Transform.m_Parent is null && go.m_Scene != dontDestroyScene) Engine.DestroyNow(go);
-                foreach (SceneData s in loadedScenes) s.loaded = false;
-                loadedScenes.Clear();
             }
             var scene = new SceneData(name);
-            loadedScenes.Add(scene);
             if (mode == LoadSceneMode.Single) activeScene = scene;
             creatingScene = scene;
             try { builders[name](); }
@@ -72,8 +62,6 @@ namespace UnityEngine.SceneManagement {
 
         internal static void Reset() {
             activeScene = new SceneData("");
-            loadedScenes.Clear();
-            loadedScenes.Add(activeScene);
             creatingScene = null;
             builders.Clear();
             pending.Clear();

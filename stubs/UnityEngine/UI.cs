@@ -7,6 +7,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
+    [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour {
         public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera { get; set; }
@@ -37,6 +38,7 @@ namespace UnityEngine {
 }
 
 namespace UnityEngine.UI {
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : MonoBehaviour {
         public virtual Color color { get; set; } = Color.white;
         public virtual bool raycastTarget { get; set; } = true;
@@ -56,6 +58,7 @@ namespace UnityEngine.UI {
         public virtual string text { get; set; } = "";
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public class Selectable : MonoBehaviour {
         public bool interactable { get; set; } = true;
     }

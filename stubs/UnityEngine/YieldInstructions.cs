@@ -7,15 +7,12 @@ namespace UnityEngine {
 
     public sealed class Coroutine : YieldInstruction {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Routine;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>(); // nested IEnumerators run as sub-coroutines
         internal object m_Wait;    // what the routine last yielded
         internal int m_Frame;      // frame of that yield
         internal double m_Until;   // for WaitForSeconds
         internal bool m_Done;
-        internal string m_MethodName;
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_Owner = owner; m_Routine = routine; m_Stack.Push(routine); }
-        internal void Stop() => m_Done = true;
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_Owner = owner; m_Stack.Push(routine); }
     }
 
     // Scaled game time (Time.time).

@@ -1,0 +1,131 @@
+// Job 25, update check of iOS enterprise builds: the manifest's version line is read over HTTP and a
+// newer version is offered. The manifest is served from a local listener on 127.0.0.1 only.
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class UpdateCheckTests : LateJobsKit, IDisposable
+{
+	static readonly FieldInfo url = typeof(UpdateCheck).GetField("updateCheckURL", BindingFlags.NonPublic | BindingFlags.Static);
+	readonly string gameUrl = (string)url.GetValue(null);
+	readonly HttpListener server = new HttpListener();
+	int requests;
+
+	// Serves a manifest whose 34th line holds the version, or 404 when version is null.
+	void Serve(string version)
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		string prefix = "http://127.0.0.1:" + port + "/";
+		server.Prefixes.Add(prefix);
+		server.Start();
+		url.SetValue(null, prefix + "manifest.plist");
+		StringBuilder manifest = new StringBuilder();
+		for (int i = 0; i < 40; i++)
+			manifest.Append(i == 33 ? "\t\t\t\t<string>" + version + "</string>" : "<key>line" + i + "</key>").Append('\n');
+		byte[] body = Encoding.UTF8.GetBytes(manifest.ToString());
+		new Thread(() => {
+			try {
+				while (true) {
+					HttpListenerContext c = server.GetContext();
+					Interlocked.Increment(ref requests);
+					if (version == null) c.Response.StatusCode = 404;
+					else c.Response.OutputStream.Write(body, 0, body.Length);
+					c.Response.Close();
+				}
+			} catch (Exception) { }
+		}) { IsBackground = true }.Start();
+	}
+
+	public void Dispose()
+	{
+		url.SetValue(null, gameUrl);
+		EngineHost.installMode = ApplicationInstallMode.Unknown;
+		if (server.IsListening) server.Stop();
+		server.Close();
+	}
+
+	static UpdateCheck Check(bool setting = true)
+	{
+		Make<Sett>("Sett", set: s => s.checkForUpdates = setting);
+		return Make<UpdateCheck>("UpdateCheck", set: u => {
+			u.updateNotificationPanel = Child(u.transform, "Panel");
+			u.updateNotificationText = Child(u.updateNotificationPanel.transform, "Text").AddComponent<Text>();
+		});
+	}
+
+	static void Until(Func<bool> done)
+	{
+		Stopwatch sw = Stopwatch.StartNew();
+		while (!done() && sw.ElapsedMilliseconds < 10000) {
+			EngineHost.Step();
+			Thread.Sleep(5);
+		}
+	}
+
+	static void Enterprise(RuntimePlatform p = RuntimePlatform.IPhonePlayer)
+	{
+		EngineHost.platform = p;
+		EngineHost.installMode = ApplicationInstallMode.Enterprise;
+	}
+
+	[Fact]
+	public void NewerVersionIsOfferedAndOpensTheInstall()
+	{
+		Serve("1.1");
+		Enterprise();
+		UpdateCheck uc = Check();
+		Until(() => uc.updateNotificationPanel.activeSelf);
+		Assert.Equal("Your version: 1.0\nNew version: 1.1", uc.updateNotificationText.text);
+		Button go = Child(uc.updateNotificationPanel.transform, "Update").AddComponent<Button>();
+		go.onClick.AddListener(uc.GoToUpdate);
+		Click(go);
+		Assert.Contains(logs, l => l.StartsWith("[Log] OpenURL itms-services://?action=download-manifest"));
+	}
+
+	// Up to date: the check goes away; no answer: a warning and nothing offered.
+	[Fact]
+	public void NothingOfferedWhenUpToDateOrUnreachable()
+	{
+		Serve("1.0");
+		Enterprise();
+		UpdateCheck current = Check();
+		Until(() => !current);
+		Assert.False(current);
+
+		server.Stop();
+		UpdateCheck unreachable = Check();
+		Until(() => logs.Contains("[Warning] Couldn't connect to server to check for updates."));
+		Assert.Contains("[Warning] Couldn't connect to server to check for updates.", logs);
+		Assert.False(unreachable.updateNotificationPanel.activeSelf);
+	}
+
+	// Only an iOS enterprise build with the setting on asks the server.
+	[Fact]
+	public void OnlyIOSEnterpriseBuildsWithTheSettingAsk()
+	{
+		Serve("2.0");
+		foreach ((RuntimePlatform p, ApplicationInstallMode mode, bool setting) in new[] {
+			(RuntimePlatform.IPhonePlayer, ApplicationInstallMode.Store, true),
+			(RuntimePlatform.Android, ApplicationInstallMode.Enterprise, true),
+			(RuntimePlatform.IPhonePlayer, ApplicationInstallMode.Enterprise, false) }) {
+			EngineHost.Reset();
+			EngineHost.platform = p;
+			EngineHost.installMode = mode;
+			UpdateCheck uc = Check(setting);
+			EngineHost.RunSeconds(0.5f);
+			Assert.False(uc);
+		}
+		Thread.Sleep(200);
+		Assert.Equal(0, requests);
+	}
+}
