@@ -240,7 +240,11 @@ public static class Program
 
 	static void Dump(Transform t, int depth, StringBuilder sb)
 	{
-		sb.Append(' ', depth * 2).Append(t.name).Append(" (").Append(F(t.position.x)).Append(", ").Append(F(t.position.y)).Append(")");
+		Vector3 at = t.position;
+		Canvas canvas = t.GetComponentInParent<Canvas>();
+		if (canvas != null && canvas.rootCanvas.renderMode == RenderMode.ScreenSpaceCamera && canvas.rootCanvas.worldCamera != null)
+			at = canvas.rootCanvas.worldCamera.WorldToScreenPoint(at);	// a camera canvas's objects where they are on screen
+		sb.Append(' ', depth * 2).Append(t.name).Append(" (").Append(F(at.x)).Append(", ").Append(F(at.y)).Append(")");
 		foreach (Component c in t.GetComponents<Component>()) {
 			Behaviour be = c as Behaviour;
 			if (be != null && !be.enabled) continue;

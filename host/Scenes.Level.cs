@@ -114,7 +114,7 @@ public static partial class Scenes
 		Fade();
 		Transform prefabs = Prefabs();
 		Add<InteractionManager>(Obj("InteractionManager")).tapSmoke = TapSmoke(prefabs);
-		RectTransform canvas = Canvas("Interface", 10);
+		RectTransform canvas = Canvas("Interface", 10, Camera.main);	// on the level's camera
 
 		// the targets, one preview each along the bottom, scrolled by dragging; a tapped one tells who it is
 		RectTransform panel = Img("TargetsPanel", canvas, 0f, -460f, EngineHost.screenWidth, 160f, Spr("TargetsPanelBackground", 1920, 160)).rectTransform;

@@ -114,8 +114,9 @@ public static partial class Scenes
 		Add<EventSystem>(Obj("EventSystem"));
 	}
 
-	// A canvas in screen pixels (no camera), its rect the whole screen.
-	static RectTransform Canvas(string name, int order)
+	// A canvas in screen pixels (no camera), its rect the whole screen; with a camera, a canvas the
+	// engine keeps in front of that camera, its children in canvas pixels around its centre.
+	static RectTransform Canvas(string name, int order, Camera cam = null)
 	{
 		GameObject go = Obj(name);
 		RectTransform rt = Add<RectTransform>(go);
@@ -123,6 +124,10 @@ public static partial class Scenes
 		rt.position = new Vector3(EngineHost.screenWidth / 2f, EngineHost.screenHeight / 2f, 0f);
 		Canvas c = Add<Canvas>(go);
 		c.sortingOrder = order;
+		if (cam != null) {
+			c.renderMode = RenderMode.ScreenSpaceCamera;
+			c.worldCamera = cam;
+		}
 		return rt;
 	}
 

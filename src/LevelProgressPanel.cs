@@ -26,7 +26,7 @@ public class LevelProgressPanel : MonoBehaviour {
 		} else if (Findable.TargetsLeftForUnlock() > 0) {
 			ShowTargetsLeft();
 		} else {
-			bool nextLevelAlreadyCompleted = SaveGame.GetLevelCompleted(LevelManager.CurrentLevel()) && SaveGame.GetLevelCompleted(LevelManager.NextLevel());
+			bool nextLevelAlreadyCompleted = !LevelManager.CurrentLevelIsLastLevel() && SaveGame.GetLevelCompleted(LevelManager.CurrentLevel()) && SaveGame.GetLevelCompleted(LevelManager.NextLevel());
 			ShowLoadLevelButton(!nextLevelAlreadyCompleted && !LevelManager.CurrentLevelIsLastLevel());
 		}
 	}

@@ -62,6 +62,14 @@ public abstract class GameKit : Kit
 		EngineHost.Step();
 	}
 
+	// Where an interface object shows on the screen, through its canvas's camera if it has one.
+	protected static Vector2 OnScreen(string name)
+	{
+		Transform t = Obj(name).transform;
+		Canvas root = t.GetComponentInParent<Canvas>().rootCanvas;
+		return RectTransformUtility.WorldToScreenPoint(root.renderMode == RenderMode.ScreenSpaceOverlay ? null : root.worldCamera, t.position);
+	}
+
 	protected static void TapScreen(Vector2 at)
 	{
 		EngineHost.mousePosition = at;

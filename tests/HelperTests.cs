@@ -20,6 +20,7 @@ public class HelperTests : LateJobsKit
 		Transform locator = Child(canvas.transform, "Locator", 300f, 100f).transform;
 
 		GameObject copy = InterfaceTools.CreateInterfaceFindable(locator, target);
+		Assert.Equal(new[] { target }, Findable.targets);
 		Frames(1);
 		Assert.Same(locator, copy.transform.parent);
 		Assert.Equal(locator.position - new Vector3(0f, 0.5f, 0f), copy.transform.position);
@@ -29,7 +30,6 @@ public class HelperTests : LateJobsKit
 		Assert.All(srs, s => Assert.Equal(("UI", 5), (s.sortingLayerName, s.gameObject.layer)));
 		Assert.Null(copy.GetComponent<Findable>());
 		Assert.Null(copy.GetComponent<BoxCollider2D>());
-		Assert.Equal(new[] { target }, Findable.targets);
 		Assert.Equal((10, 13, "Default"), (body.sortingOrder, head.sortingOrder, head.sortingLayerName));
 	}
 

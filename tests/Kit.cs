@@ -19,6 +19,7 @@ public abstract class Kit
 	{
 		EngineHost.persistentDataPath = Directory.CreateTempSubdirectory("tests").FullName;
 		EngineHost.Reset();
+		EngineHost.platform = RuntimePlatform.LinuxPlayer;
 		EngineHost.log = logs.Add;
 		GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
 		cam.transform.position = new Vector3(0f, 0f, -10f);
@@ -59,10 +60,10 @@ public abstract class Kit
 		return s;
 	}
 
-	protected static SpriteRenderer Sr(string name, float x, float y, int order, Transform parent = null, int size = 100)
+	protected static SpriteRenderer Sr(string name, float x, float y, int order, Transform parent = null)
 	{
 		SpriteRenderer sr = Child(parent, name, x, y).AddComponent<SpriteRenderer>();
-		sr.sprite = Spr(name, size, size);
+		sr.sprite = Spr(name);
 		sr.sortingOrder = order;
 		return sr;
 	}

@@ -88,11 +88,14 @@ public class LevelSelectionTests : GameKit
 	public void CreditsButtonOpensTheCredits_QuitButtonEndsTheGame()
 	{
 		Boot();
-		Click("QuitButton");
-		Assert.True(EngineHost.quitRequested);
 		Click("CreditsButton");
 		EngineHost.RunSeconds(1f);
 		Assert.Equal(LevelManager.menuCredits, Active);
+		Click("BackButton");
+		EngineHost.RunSeconds(1f);
+		Click("QuitButton");
+		Assert.True(EngineHost.quitRequested);
+		Assert.Contains("\"LastPlayedVersion\":\"1.0\"", Saved("PlayerPrefs.json"));
 	}
 
 	[Fact]

@@ -134,6 +134,22 @@ public class LevelTests : GameKit
 	}
 
 	[Fact]
+	public void AFinishedLevelEnteredAgainOffersTheWayOn()
+	{
+		WriteSave(LevelManager.menuLevelSelection, new[] { Level("Lab") });
+		Boot();
+		Go("Lab");
+		Find(0, 1, 2, 3, 4);
+		LevelManager.LoadMenu();	// through the last level's epilogue
+		EngineHost.RunSeconds(7f);
+		Assert.Equal(LevelManager.menuLevelSelection, Active);
+		Go("Lab");
+		Assert.Null(Obj("TargetsLeftPanel"));
+		Assert.Equal("Back to the menu", Get<Button>("LoadLevelButton").GetComponentInChildren<Text>().text);
+		NoExceptions();
+	}
+
+	[Fact]
 	public void ThePanelListsTargetsInListOrder_ATappedPreviewTellsWhoItIs()
 	{
 		SceneManager.sceneLoaded += (s, mode) => {
@@ -145,8 +161,8 @@ public class LevelTests : GameKit
 		Assert.Equal(new[] { "EvePreview", "DexPreview", "CleoPreview", "BoPreview", "AdaPreview" },
 			Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).name));
 
-		TapScreen(Obj("DexPreview").transform.position);
-		Assert.Equal("Dex", TargetInfo.instance.shownTarget.name);
+		TapScreen(OnScreen("DexPreview"));
+		Assert.Equal("Dex", TargetInfo.instance.shownTarget?.name);
 		Assert.Equal("Targets/jungletutorial-dex-name", Text("Name"));
 		Assert.True(TargetInfo.instance.panel.activeSelf);
 		Tap(-1f, -1f);	// a tap in the level closes it

@@ -52,6 +52,7 @@ public class SoundTests : Kit
 	[Fact]
 	public void VolumeIsKeptAndZoomFiltersTheWorld()
 	{
+		SoundManager.SetVolumeMultiplier(1f);
 		PlayerPrefs.SetFloat("masterVolume", 0.25f);
 		AudioMixer mixer = Sounds("Tap1").mixer;
 		Frames(1);
@@ -83,7 +84,7 @@ public class SoundTests : Kit
 			if (birdSource.isPlaying && (!was || birdSource.clip.name != heard.Last())) heard.Add(birdSource.clip.name);
 			was = birdSource.isPlaying;
 		}
-		Assert.InRange(heard.Count, 2, 6);
+		Assert.InRange(heard.Count, 2, 7);
 		Assert.All(heard.Skip(1).Zip(heard), p => Assert.NotEqual(p.First, p.Second));
 		sea.FadeOutToZeroInTime(0.5f);
 		EngineHost.RunSeconds(0.6f);

@@ -86,7 +86,7 @@ namespace UnityEngine {
         // ---- the frame, after time and input have advanced
         internal static void Frame() {
             foreach (Component c in components.ToArray())
-                if (!c.m_Started && c.m_EnabledState && !c.m_Destroyed) { c.m_Started = true; Message(c, "Start"); }
+                if (!c.m_Started && c.m_EnabledState && !c.m_Destroyed && !DestroyDue(c)) { c.m_Started = true; Message(c, "Start"); }
             EachStarted("Update");
             foreach (Coroutine co in coroutines.ToArray())
                 if (!co.m_Done && co.m_Wait is not WaitForEndOfFrame && Due(co)) Advance(co);
@@ -99,6 +99,7 @@ namespace UnityEngine {
                     else Call(inv.owner, m, null);
                 }
             EachStarted("LateUpdate");
+            foreach (Component c in components.ToArray()) if (c is Canvas cv && c.m_EnabledState && !c.m_Destroyed) cv.Place();
             foreach (Component c in components.ToArray())
                 if (c.m_EnabledState && !c.m_Destroyed && FindMethod(c.GetType(), "OnRenderImage", 2) != null && c.m_GameObject.GetComponent(typeof(Camera)) != null)
                     Message(c, "OnRenderImage", null, null);
@@ -115,7 +116,15 @@ namespace UnityEngine {
 
         static void EachStarted(string message) {
             foreach (Component c in components.ToArray())
-                if (c.m_Started && c.m_EnabledState && !c.m_Destroyed) Message(c, message);
+                if (c.m_Started && c.m_EnabledState && !c.m_Destroyed && !DestroyDue(c)) Message(c, message);
+        }
+
+        // A component whose destroy (or its object's, or an object's above it) is due gets no more Start, Update or LateUpdate.
+        static bool DestroyDue(Component c) {
+            foreach (var p in pendingDestroys)
+                for (Transform t = c.m_GameObject.m_Transform; p.time <= time + Eps && t is not null; t = t.m_Parent)
+                    if (ReferenceEquals(p.obj, c) || ReferenceEquals(p.obj, t.m_GameObject)) return true;
+            return false;
         }
 
         // ---- coroutines

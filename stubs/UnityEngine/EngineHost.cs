@@ -48,11 +48,12 @@ namespace UnityEngine {
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) is { Length: > 0 } d ? d : System.IO.Path.GetTempPath(), "HiddenObject");
         public static bool quitRequested;
 
-        // As a player quits: OnApplicationQuit on every object, PlayerPrefs saved.
+        // As a player quits: OnApplicationQuit on every object, then every object destroyed (OnDisable, OnDestroy), PlayerPrefs saved.
         public static void Quit() {
             if (quitRequested) return;
             foreach (Component c in Engine.components.ToArray())
                 if (!c.m_Destroyed && c.m_Awoken && c.m_GameObject.activeInHierarchy) Engine.Message(c, "OnApplicationQuit");
+            foreach (GameObject go in Engine.objects.ToArray()) if (go.m_Transform.m_Parent is null) Engine.DestroyNow(go);
             PlayerPrefs.Save();
             quitRequested = true;
         }

@@ -1,5 +1,6 @@
 // Stand-in for the game engine: Canvas and the UnityEngine.UI components, as bookkeeping (nothing is drawn).
-// A canvas in ScreenSpaceOverlay mode or without worldCamera is in screen pixels; otherwise it goes through worldCamera.
+// A canvas in ScreenSpaceOverlay mode or without worldCamera is in screen pixels; otherwise it goes through worldCamera
+// (a ScreenSpaceCamera root canvas is placed in front of that camera).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -9,8 +10,10 @@ namespace UnityEngine {
 
     [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour {
-        public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
-        public Camera worldCamera { get; set; }
+        RenderMode m_RenderMode;
+        Camera m_WorldCamera;
+        public RenderMode renderMode { get => m_RenderMode; set { m_RenderMode = value; Place(); } }
+        public Camera worldCamera { get => m_WorldCamera; set { m_WorldCamera = value; Place(); } }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
 
@@ -34,6 +37,18 @@ namespace UnityEngine {
         }
 
         public static void ForceUpdateCanvases() { } // layout is never deferred here
+
+        // A root canvas in ScreenSpaceCamera mode is kept in front of its camera (as it is enabled or set, and each
+        // frame before rendering): a canvas pixel a screen pixel, its rect the screen, centred on the camera's view.
+        internal void Place() {
+            Camera cam = m_WorldCamera;
+            if (m_RenderMode != RenderMode.ScreenSpaceCamera || cam == null || rootCanvas != this || transform is not RectTransform rt) return;
+            rt.rotation = cam.transform.rotation;
+            rt.position = cam.transform.position + cam.transform.rotation * Vector3.forward * 100f; // the engine's default plane distance
+            rt.localScale = Vector3.one * (2f * cam.orthographicSize / Screen.height);
+            rt.sizeDelta = new Vector2(Screen.width, Screen.height);
+        }
+        void OnEnable() => Place();
     }
 }
 
