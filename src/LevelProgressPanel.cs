@@ -25,9 +25,10 @@ public class LevelProgressPanel : MonoBehaviour {
 			loadLevelButton.SetActive(false);
 		} else if (Findable.TargetsLeftForUnlock() > 0) {
 			ShowTargetsLeft();
+		} else if (LevelManager.CurrentLevelIsLastLevel()) {
+			ShowLoadLevelButton(false);
 		} else {
-			bool nextLevelAlreadyCompleted = !LevelManager.CurrentLevelIsLastLevel() && SaveGame.GetLevelCompleted(LevelManager.CurrentLevel()) && SaveGame.GetLevelCompleted(LevelManager.NextLevel());
-			ShowLoadLevelButton(!nextLevelAlreadyCompleted && !LevelManager.CurrentLevelIsLastLevel());
+			ShowLoadLevelButton(!(SaveGame.GetLevelCompleted(LevelManager.CurrentLevel()) && SaveGame.GetLevelCompleted(LevelManager.NextLevel())));
 		}
 	}
 
