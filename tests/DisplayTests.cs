@@ -129,7 +129,7 @@ public class DisplayTests : LateJobsKit
 	}
 
 	[Fact]
-	public void PhoneStaysUprightAt60FramesInForcedEnglish()
+	public void PhoneStaysUprightTabletTurnsAt60FramesInForcedEnglish()
 	{
 		EngineHost.platform = RuntimePlatform.IPhonePlayer;
 		I2.Loc.LocalizationManager.CurrentLanguage = "Dutch";
@@ -139,6 +139,9 @@ public class DisplayTests : LateJobsKit
 		Assert.False(Screen.autorotateToLandscapeLeft || Screen.autorotateToLandscapeRight);
 		Assert.Equal(60, Application.targetFrameRate);
 		Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
+		EngineHost.deviceModel = "iPad8,1";
+		Make<ApplicationManager>("TabletManager");
+		Assert.True(Screen.autorotateToLandscapeLeft && Screen.autorotateToLandscapeRight);
 	}
 
 	// Shown once ever: the next one removes itself, as does one without the level manager.

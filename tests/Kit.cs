@@ -20,6 +20,7 @@ public abstract class Kit
 		EngineHost.persistentDataPath = Directory.CreateTempSubdirectory("tests").FullName;
 		EngineHost.Reset();
 		EngineHost.platform = RuntimePlatform.LinuxPlayer;
+		EngineHost.deviceModel = "PC";
 		EngineHost.log = logs.Add;
 		GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
 		cam.transform.position = new Vector3(0f, 0f, -10f);

@@ -37,7 +37,7 @@ namespace UnityEngine {
     }
 
     public static class SystemInfo {
-        public static string deviceModel => "PC";
+        public static string deviceModel => EngineHost.deviceModel;
     }
 
     public enum CursorMode { Auto, ForceSoftware }

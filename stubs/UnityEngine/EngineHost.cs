@@ -43,6 +43,7 @@ namespace UnityEngine {
         public static int screenWidth = 1920, screenHeight = 1080;
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static bool isEditor;
+        public static string deviceModel = "PC";
         public static ApplicationInstallMode installMode = ApplicationInstallMode.Unknown; // Enterprise: an iOS enterprise build
         public static string persistentDataPath = System.IO.Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) is { Length: > 0 } d ? d : System.IO.Path.GetTempPath(), "HiddenObject");
