@@ -163,7 +163,7 @@ public class LevelTests : GameKit
 
 		TapScreen(OnScreen("DexPreview"));
 		Assert.Equal("Dex", TargetInfo.instance.shownTarget?.name);
-		Assert.Equal("Targets/jungletutorial-dex-name", Text("Name"));
+		Assert.Equal("Dex is somewhere in Jungle Tutorial.", Text("Description"));
 		Assert.True(TargetInfo.instance.panel.activeSelf);
 		Tap(-1f, -1f);	// a tap in the level closes it
 		Assert.False(TargetInfo.instance.panel.activeSelf);
