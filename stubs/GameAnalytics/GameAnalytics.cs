@@ -7,9 +7,9 @@ using GameAnalyticsSDK.Events;
 
 namespace GameAnalyticsSDK
 {
-    public enum GAProgressionStatus { Undefined = 0, Start = 1, Complete = 2, Fail = 3 }
+    public enum GAProgressionStatus { Start = 1, Complete = 2 }
 
-    public enum GAResourceFlowType { Undefined = 0, Source = 1, Sink = 2 }
+    public enum GAResourceFlowType { }
 
     public static class GameAnalytics
     {

@@ -69,6 +69,12 @@ namespace I2.Loc
             List<string> row = new List<string>();
             StringBuilder field = new StringBuilder();
             bool quoted = false;
+            void EndRow()
+            {
+                row.Add(field.ToString()); field.Clear();
+                if (row.Count > 1 || row[0].Length > 0) rows.Add(row);
+                row = new List<string>();
+            }
             for (int i = 0; i < s.Length; i++)
             {
                 char c = s[i];
@@ -83,14 +89,11 @@ namespace I2.Loc
                 else if (c == '\n' || c == '\r')
                 {
                     if (c == '\r' && i + 1 < s.Length && s[i + 1] == '\n') i++;
-                    row.Add(field.ToString()); field.Clear();
-                    if (row.Count > 1 || row[0].Length > 0) rows.Add(row);
-                    row = new List<string>();
+                    EndRow();
                 }
                 else if (c != '\uFEFF') field.Append(c);
             }
-            row.Add(field.ToString());
-            if (row.Count > 1 || row[0].Length > 0) rows.Add(row);
+            EndRow();
             return rows;
         }
     }
@@ -106,12 +109,6 @@ namespace I2.Loc
     public class Localize : MonoBehaviour
     {
         public string mTerm = string.Empty;
-
-        public string Term
-        {
-            get { return mTerm; }
-            set { SetTerm(value); }
-        }
 
         void OnEnable()
         {

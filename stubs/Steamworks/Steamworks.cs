@@ -3,7 +3,7 @@
 // licence check, always refuses; the game then keeps achievements in its save for a later unlock.
 namespace Steamworks
 {
-    public enum EResult { k_EResultOK = 1, k_EResultFail = 2 }
+    public enum EResult { k_EResultOK = 1 }
 
     public struct AppId_t
     {
@@ -36,10 +36,9 @@ namespace Steamworks
     public class Callback<T>
     {
         public delegate void DispatchDelegate(T param);
-        DispatchDelegate func;
 
-        // Registers the handler; with no client running, no callback ever arrives.
-        public static Callback<T> Create(DispatchDelegate func) { return new Callback<T> { func = func }; }
+        // With no client running, no callback ever arrives.
+        public static Callback<T> Create(DispatchDelegate func) { return new Callback<T>(); }
     }
 
     public static class SteamAPI

@@ -5,7 +5,6 @@ using System.Linq;
 
 namespace UnityEngine {
     public class AnimationClip : Object {
-        public AnimationClip() { }
         // Not engine API (the engine loads clips from assets): the host makes a clip of a given length.
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 
@@ -30,16 +29,12 @@ namespace UnityEngine {
         readonly Dictionary<string, AnimationClip> overrides = new Dictionary<string, AnimationClip>(); // by original clip name
 
         public AnimatorOverrideController() { }
-        public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public AnimationClip this[string name] {
-            get => overrides.TryGetValue(name, out AnimationClip c) ? c : runtimeAnimatorController?.animationClips.FirstOrDefault(o => o != null && o.name == name);
             set { if (value == null) overrides.Remove(name); else overrides[name] = value; }
         }
-
-        public AnimationClip this[AnimationClip clip] { get => this[clip.name]; set => this[clip.name] = value; }
 
         public override AnimationClip[] animationClips =>
             (runtimeAnimatorController?.animationClips ?? new AnimationClip[0]).Select(Overridden).ToArray();
@@ -74,7 +69,6 @@ namespace UnityEngine {
         }
 
         public float speed {
-            get => speedValue;
             set { Advance(isActiveAndEnabled); speedValue = value; }
         }
 

@@ -16,11 +16,11 @@ namespace UnityEngine {
     }
 
     public enum RuntimePlatform {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, PS4 = 25, XboxOne = 27, tvOS = 31, Switch = 32,
+        OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11,
+        LinuxPlayer = 13, PS4 = 25, XboxOne = 27, tvOS = 31, Switch = 32,
     }
 
-    public enum ApplicationInstallMode { Unknown, Store, DeveloperBuild, Adhoc, Enterprise, Editor }
+    public enum ApplicationInstallMode { Unknown, Store, Enterprise = 4, Editor }
 
     public static class Application {
         public static RuntimePlatform platform => EngineHost.platform;
@@ -40,12 +40,11 @@ namespace UnityEngine {
         public static string deviceModel => EngineHost.deviceModel;
     }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
 
     public static class Cursor {
         public static bool visible { get; set; } = true;
-        internal static Texture2D texture;
-        internal static Vector2 hotspot;
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Cursor.texture = texture; Cursor.hotspot = hotspot; }
+        internal static Texture2D texture; // read by the tests
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Cursor.texture = texture; }
     }
 }

@@ -4,18 +4,17 @@ using System.Linq;
 using UnityEngine.Audio;
 
 namespace UnityEngine {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Logarithmic, Linear }
 
     public sealed class AudioClip : Object {
         AudioClip() { }
 
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
     }
 
     public class AudioSource : Behaviour {
@@ -62,7 +61,7 @@ namespace UnityEngine.Audio {
         // e.g. new AudioMixer("Mixer", "Master", "Master/Interactions", "Master/Interface").
         public AudioMixer(string name, params string[] groupPaths) {
             this.name = name;
-            foreach (string path in groupPaths) groups.Add(new AudioMixerGroup(this, path));
+            foreach (string path in groupPaths) groups.Add(new AudioMixerGroup(path));
         }
 
         public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
@@ -75,12 +74,9 @@ namespace UnityEngine.Audio {
     public class AudioMixerGroup : Object {
         internal readonly string path;
 
-        internal AudioMixerGroup(AudioMixer mixer, string path) {
-            audioMixer = mixer;
+        internal AudioMixerGroup(string path) {
             this.path = path;
             name = path.Substring(path.LastIndexOf('/') + 1);
         }
-
-        public AudioMixer audioMixer { get; }
     }
 }

@@ -7,9 +7,6 @@ namespace UnityEngine
         // The game is 2D: every projection here is orthographic.
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         // The first active and enabled camera, those tagged "MainCamera" first.
         public static Camera main

@@ -1,7 +1,7 @@
 // Stand-in for the game engine: the log, written line by line to EngineHost.log with its level.
 namespace UnityEngine {
     public static class Debug {
-        internal static void Write(string level, string text) => EngineHost.log?.Invoke("[" + level + "] " + text);
+        static void Write(string level, string text) => EngineHost.log?.Invoke("[" + level + "] " + text);
         static string Text(object message) => message?.ToString() ?? "Null";
 
         public static void Log(object message) => Write("Log", Text(message));

@@ -52,7 +52,7 @@ namespace UnityEngine {
                 object r = m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
                 if (r is IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
             }
-            catch (Exception e) { Debug.Write("Error", e.ToString()); }
+            catch (Exception e) { Debug.LogError(e); }
         }
 
         internal static void Message(Component c, string name, params object[] args) {
@@ -140,7 +140,7 @@ namespace UnityEngine {
                 IEnumerator top = co.m_Stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.Write("Error", e.ToString()); co.m_Done = true; return; }
+                catch (Exception e) { Debug.LogError(e); co.m_Done = true; return; }
                 if (co.m_Done) return;
                 if (!more) {
                     co.m_Stack.Pop();
@@ -173,27 +173,25 @@ namespace UnityEngine {
             if (obj is GameObject go) {
                 var tree = new List<GameObject>();
                 Collect(go, tree);
-                foreach (GameObject g in tree)
-                    foreach (Component c in g.m_Components.ToArray())
-                        if (c.m_EnabledState) { c.m_EnabledState = false; Message(c, "OnDisable"); }
-                foreach (GameObject g in tree)
-                    foreach (Component c in g.m_Components.ToArray()) {
-                        if (c.m_Awoken && !c.m_Destroyed) Message(c, "OnDestroy");
-                        Kill(c);
-                    }
+                foreach (GameObject g in tree) foreach (Component c in g.m_Components.ToArray()) Disable(c);
+                foreach (GameObject g in tree) foreach (Component c in g.m_Components.ToArray()) Kill(c);
                 foreach (GameObject g in tree) g.m_Destroyed = true;
                 go.m_Transform.m_Parent?.m_Children.Remove(go.m_Transform);
             }
             else if (obj is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
             else if (obj is Component c) {
-                if (c.m_EnabledState) { c.m_EnabledState = false; Message(c, "OnDisable"); }
-                if (c.m_Awoken && !c.m_Destroyed) Message(c, "OnDestroy");
+                Disable(c);
                 Kill(c);
                 c.m_GameObject.m_Components.Remove(c);
             }
             else obj.m_Destroyed = true;
         }
-        static void Kill(Component c) { c.m_Destroyed = true; if (c is MonoBehaviour mb) StopCoroutines(mb); }
+        static void Disable(Component c) { if (c.m_EnabledState) { c.m_EnabledState = false; Message(c, "OnDisable"); } }
+        static void Kill(Component c) {
+            if (c.m_Awoken && !c.m_Destroyed) Message(c, "OnDestroy");
+            c.m_Destroyed = true;
+            if (c is MonoBehaviour mb) StopCoroutines(mb);
+        }
         static void Collect(GameObject go, List<GameObject> into) {
             into.Add(go);
             foreach (Transform t in go.m_Transform.m_Children) Collect(t.gameObject, into);

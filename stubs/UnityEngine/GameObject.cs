@@ -24,7 +24,6 @@ namespace UnityEngine {
         internal void Attach(Component c) { c.m_GameObject = this; m_Components.Add(c); Engine.components.Add(c); }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
         public bool CompareTag(string tag) => this.tag == tag;
@@ -42,8 +41,7 @@ namespace UnityEngine {
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type) {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             if (type == typeof(RectTransform)) return m_Transform as RectTransform ?? Engine.MakeRectTransform(this);
             if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null) {
                 Debug.LogError("Can't add component '" + type.Name + "' to " + name + " because such a component is already added to the game object!");

@@ -44,8 +44,5 @@ namespace UnityEngine {
     }
 
     public class TextAsset : Object {
-        readonly string m_Text;
-        public TextAsset(string text) { m_Text = text ?? ""; }
-        public string text => m_Text;
     }
 }

@@ -8,51 +8,19 @@ namespace UnityEngine
     {
         public Vector2 offset { get; set; }
 
-        // The shape's outline in world x, y.
-        internal abstract Vector2[] WorldOutline();
         internal abstract bool ContainsXY(Vector2 p);
-
-        public Bounds bounds
-        {
-            get
-            {
-                Vector2[] o = WorldOutline();
-                var b = new Bounds(o.Length > 0 ? (Vector3)o[0] : (Vector3)(Vector2)transform.position, Vector3.zero);
-                foreach (Vector2 p in o) b.Encapsulate(p);
-                b.center = new Vector3(b.center.x, b.center.y, transform.position.z);
-                return b;
-            }
-        }
-
-        protected Vector2[] ToWorld(IEnumerable<Vector2> local) =>
-            local.Select(p => (Vector2)transform.TransformPoint(p + offset)).ToArray();
-
-        // Point in polygon by counting edge crossings.
-        protected static bool InPolygon(Vector2[] poly, Vector2 p)
-        {
-            bool inside = false;
-            for (int i = 0, j = poly.Length - 1; i < poly.Length; j = i++)
-                if ((poly[i].y > p.y) != (poly[j].y > p.y) &&
-                    p.x < (poly[j].x - poly[i].x) * (p.y - poly[i].y) / (poly[j].y - poly[i].y) + poly[i].x)
-                    inside = !inside;
-            return inside;
-        }
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
 
-        internal override Vector2[] WorldOutline()
-        {
-            float hx = size.x / 2f, hy = size.y / 2f;
-            return ToWorld(new[] { new Vector2(-hx, -hy), new Vector2(hx, -hy), new Vector2(hx, hy), new Vector2(-hx, hy) });
-        }
-
         // Inside or on the edge of the transformed box (a parallelogram in x, y).
         internal override bool ContainsXY(Vector2 p)
         {
-            Vector2[] c = WorldOutline();
+            float hx = size.x / 2f, hy = size.y / 2f;
+            Vector2[] c = new[] { new Vector2(-hx, -hy), new Vector2(hx, -hy), new Vector2(hx, hy), new Vector2(-hx, hy) }
+                .Select(q => (Vector2)transform.TransformPoint(q + offset)).ToArray();
             bool neg = false, pos = false;
             for (int i = 0; i < 4; i++)
             {
@@ -65,20 +33,16 @@ namespace UnityEngine
         }
     }
 
+    // Nothing gives it points, so it contains nothing.
     public class PolygonCollider2D : Collider2D
     {
-        public Vector2[] points { get; set; } = new Vector2[0];
-        internal override Vector2[] WorldOutline() => ToWorld(points);
-        internal override bool ContainsXY(Vector2 p) => points.Length >= 3 && InPolygon(WorldOutline(), p);
+        internal override bool ContainsXY(Vector2 p) => false;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; set; }
-        public Vector2 point { get; set; }
-        public float distance { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
@@ -94,7 +58,7 @@ namespace UnityEngine
                 float z = c.transform.position.z;
                 float t = ray.direction.z != 0f ? (z - ray.origin.z) / ray.direction.z : 0f;
                 Vector3 at = ray.GetPoint(t);
-                if (c.ContainsXY(at)) hits.Add(new RaycastHit2D { collider = c, point = at, distance = t });
+                if (c.ContainsXY(at)) hits.Add(new RaycastHit2D { collider = c });
             }
             int n = 0;
             foreach (RaycastHit2D h in hits.OrderBy(h => h.collider.transform.position.z))

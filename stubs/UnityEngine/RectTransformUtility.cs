@@ -16,9 +16,8 @@ namespace UnityEngine {
 
         // Where the line of sight through the screen point meets the rectangle's plane (false when parallel to it).
         static bool ScreenPointToRectPlane(RectTransform rect, Vector2 p, Camera cam, out Vector3 world) {
-            Vector3 a = cam == null ? new Vector3(p.x, p.y, 0f) : cam.ScreenToWorldPoint(new Vector3(p.x, p.y, 0f));
-            Vector3 b = cam == null ? new Vector3(p.x, p.y, 1f) : cam.ScreenToWorldPoint(new Vector3(p.x, p.y, 1f));
-            Vector3 dir = b - a, normal = rect.TransformDirection(Vector3.forward);
+            Vector3 At(float z) => cam == null ? new Vector3(p.x, p.y, z) : cam.ScreenToWorldPoint(new Vector3(p.x, p.y, z));
+            Vector3 a = At(0f), dir = At(1f) - a, normal = rect.TransformDirection(Vector3.forward);
             float along = Vector3.Dot(dir, normal);
             world = a;
             if (Mathf.Abs(along) < 1e-6f) return false;

@@ -17,18 +17,13 @@ namespace UnityEngine
             get => layerName;
             set { layerName = value ?? "Default"; if (!sortingLayers.Contains(layerName)) sortingLayers.Add(layerName); }
         }
-        public int sortingLayerID
-        {
-            get => sortingLayers.IndexOf(layerName);
-            set => layerName = value >= 0 && value < sortingLayers.Count ? sortingLayers[value] : "Default";
-        }
+        public int sortingLayerID => sortingLayers.IndexOf(layerName);
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
         public bool flipY { get; set; }
 
@@ -79,7 +74,6 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public class Shader : Object
@@ -89,28 +83,14 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public Shader shader { get; set; }
+        public Material(Shader shader) { name = shader != null ? shader.name : ""; }
 
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
-        public Material(Material source)
-        {
-            shader = source.shader; name = source.name;
-            values = new Dictionary<string, object>(source.values);
-        }
-
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public void SetFloat(string name, float value) => values[name] = value;
-        public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void SetColor(string name, Color value) => values[name] = value;
-        public Color GetColor(string name) => values.TryGetValue(name, out object v) && v is Color c ? c : Color.white;
-        public void SetTexture(string name, Texture value) => values[name] = value;
-        public Texture GetTexture(string name) => values.TryGetValue(name, out object v) ? v as Texture : null;
+        public void SetFloat(string name, float value) { }
+        public void SetColor(string name, Color value) { }
     }
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
     }
 

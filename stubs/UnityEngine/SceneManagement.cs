@@ -56,7 +56,7 @@ namespace UnityEngine.SceneManagement {
             if (sceneLoaded != null)
                 foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList()) {
                     try { handler(new Scene(scene), mode); }
-                    catch (Exception e) { Debug.Write("Error", e.ToString()); }
+                    catch (Exception e) { Debug.LogError(e); }
                 }
         }
 

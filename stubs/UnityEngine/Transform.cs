@@ -1,11 +1,10 @@
 // Stand-in for the game engine: Transform (hierarchy and a full local TRS) and RectTransform.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-    public enum Space { World, Self }
+    public enum Space { Self = 1 }
 
-    public class Transform : Component, IEnumerable {
+    public class Transform : Component {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
         internal Vector3 m_LocalPosition;
@@ -18,7 +17,6 @@ namespace UnityEngine {
         public Transform root { get { Transform t = this; while (t.m_Parent is not null) t = t.m_Parent; return t; } }
         public int childCount => m_Children.Count;
         public Transform GetChild(int index) => m_Children[index];
-        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays) {
@@ -68,8 +66,7 @@ namespace UnityEngine {
 
         // Self space moves along the object's own axes (rotation only, not scale).
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+        public void Translate(Vector3 translation, Space relativeTo) => position += TransformDirection(translation);
         public void Rotate(Vector3 axis, float angle) => m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
 
         static Vector3 Div(Vector3 a, Vector3 b) =>

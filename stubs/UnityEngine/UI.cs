@@ -6,7 +6,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera }
 
     [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour {
@@ -57,7 +57,6 @@ namespace UnityEngine.UI {
     public abstract class Graphic : MonoBehaviour {
         public virtual Color color { get; set; } = Color.white;
         public virtual bool raycastTarget { get; set; } = true;
-        public Canvas canvas => GetComponentInParent<Canvas>();
         public RectTransform rectTransform => transform as RectTransform;
     }
 
@@ -81,7 +80,7 @@ namespace UnityEngine.UI {
     public class Button : Selectable {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
         // A click of the pointer on the button: onClick runs when the button is active, enabled and interactable.
         public virtual void OnPointerClick(PointerEventData eventData) {
