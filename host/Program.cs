@@ -36,11 +36,15 @@ public static class Program
 	{
 		Program.output = output;
 		quit = false;
-		string data = null, platform = null;
+		string data = null, platform = null, installMode = null, updateUrl = null;
+		List<string> settings = new List<string>();
 		for (int i = 0; i < args.Length; i++) {
 			if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
 			else if (args[i] == "--platform" && i + 1 < args.Length) platform = args[++i];
-			else throw new ArgumentException("usage: Host [--data DIR] [--platform NAME]");
+			else if (args[i] == "--set" && i + 1 < args.Length) settings.Add(args[++i]);
+			else if (args[i] == "--install-mode" && i + 1 < args.Length) installMode = args[++i];
+			else if (args[i] == "--update-url" && i + 1 < args.Length) updateUrl = args[++i];
+			else throw new ArgumentException("usage: Host [--data DIR] [--platform NAME] [--set SETTING]... [--install-mode NAME] [--update-url URL]");
 		}
 
 		RuntimePlatform p;
@@ -48,16 +52,27 @@ public static class Program
 			p = OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 		else if (!Enum.TryParse(platform, true, out p) || int.TryParse(platform, out _))
 			throw new ArgumentException("unknown platform: " + platform + " (one of " + string.Join(", ", Enum.GetNames(typeof(RuntimePlatform))) + ")");
+		ApplicationInstallMode install = ApplicationInstallMode.Unknown;
+		if (installMode != null && (!Enum.TryParse(installMode, true, out install) || int.TryParse(installMode, out _)))
+			throw new ArgumentException("unknown install mode: " + installMode + " (one of " + string.Join(", ", Enum.GetNames(typeof(ApplicationInstallMode))) + ")");
+		// the settings a build is made with: Sett's public bool fields
+		string[] settingNames = typeof(Sett).GetFields().Where(f => f.FieldType == typeof(bool) && !f.IsStatic).Select(f => f.Name).ToArray();
+		foreach (string name in settings)
+			if (!settingNames.Contains(name))
+				throw new ArgumentException("unknown setting: " + name + " (one of " + string.Join(", ", settingNames) + ")");
 		if (data != null)
 			EngineHost.persistentDataPath = Path.GetFullPath(data);
 		Directory.CreateDirectory(EngineHost.persistentDataPath);
 
 		EngineHost.Reset();
 		EngineHost.platform = p;
+		EngineHost.installMode = install;
+		if (updateUrl != null)
+			UpdateCheck.updateCheckURL = updateUrl;
 		EngineHost.frameTime = 1f / 60f;
 		EngineHost.log = line => output.WriteLine(line);
 		EngineHost.mousePosition = new Vector3(EngineHost.screenWidth / 2f, EngineHost.screenHeight / 2f, 0f);
-		Scenes.RegisterAll();
+		Scenes.RegisterAll(settings.ToArray());
 		SceneManager.sceneLoaded += (s, mode) => output.WriteLine("[Scene] " + s.name + " loaded" + (mode == LoadSceneMode.Additive ? " beside" : ""));
 
 		output.WriteLine("Data folder: " + EngineHost.persistentDataPath + ", platform: " + p);

@@ -32,7 +32,7 @@ public static partial class Scenes
 			Findable f = Add<Findable>(c.gameObject);
 			f.listOrder = i;
 		}
-		RandomizerFor(null);
+		RandomizerFor<CharacterRandomizer>(null);
 	}
 
 	// The animator states a character's poses and walks play, one clip each.
@@ -69,15 +69,17 @@ public static partial class Scenes
 		return c;
 	}
 
-	// The randomizer with its placeholder sprite sets, dressing the characters of the scene.
-	static void RandomizerFor(Transform parent)
+	// The randomizer with its placeholder sprite sets, dressing the characters of the scene (a
+	// CharacterRandomizerSelect: those under it).
+	static T RandomizerFor<T>(Transform parent) where T : CharacterRandomizer
 	{
-		CharacterRandomizer r = Add<CharacterRandomizer>(Obj("CharacterRandomizer", parent));
+		T r = Add<T>(Obj("CharacterRandomizer", parent));
 		r.heads = Set("Head", 40, 40);
 		r.bodies = Set("Body", 40, 50);
 		r.legs = Set("Legs", 15, 40);
 		r.armsDown = Set("ArmDown", 15, 40);
 		r.armsUp = Set("ArmUp", 15, 40);
+		return r;
 	}
 
 	static Sprite[] Set(string name, int w, int h)
@@ -103,6 +105,9 @@ public static partial class Scenes
 		t.defaultTime = 0.5f;
 		a.emptySpriteOnStop = true;
 		t.onTimerEnd.AddListener(a.Stop);
+		MovementLoop end = Add<MovementLoop>(go);	// stands still; once played it removes the puff
+		end.speed = 0f;
+		t.onTimerEnd.AddListener(end.SelfDestruct);
 		return go;
 	}
 
@@ -186,5 +191,43 @@ public static partial class Scenes
 		reset.noticePanel = notice.gameObject;
 		reset.resetHeader = Txt("Header", notice, 0f, 0f, 860f, 180f, "");
 		notice.gameObject.SetActive(false);
+	}
+
+	// The custom level editor's interface beside the level it edits: back to the menu, the target
+	// previews to add one from (the first a character to dress anew), and where to place it.
+	static void CustomBuilder()
+	{
+		EventSys();
+		Fade();
+		RectTransform canvas = Canvas("CustomEditor", 10, Camera.main);
+		CustomEditorInterface ei = Add<CustomEditorInterface>(canvas.gameObject);
+		ei.canvases = new[] { canvas.GetComponent<Canvas>() };
+		Txt("Text", Btn("BackButton", canvas, -800f, 450f, 200f, 100f, ei.BackToMenu).transform, 0f, 0f, 200f, 100f, "Back");
+		ei.targetAddButton = Btn("AddTargetButton", canvas, 800f, 450f, 200f, 100f, ei.AddTarget).gameObject;
+		Txt("Text", ei.targetAddButton.transform, 0f, 0f, 200f, 100f, "Add");
+
+		RectTransform edit = Img("TargetEditPanel", canvas, 0f, -250f, 1200f, 500f, Spr("TargetEditBackground", 1200, 500)).rectTransform;
+		ei.targetEditPanel = edit.gameObject;
+		edit.gameObject.SetActive(false);
+		ei.targetPreviewParent = Ui("TargetPreviews", edit, 0f, 20f, 400f, 400f).gameObject;
+		ei.randomizer = RandomizerFor<CharacterRandomizerSelect>(ei.targetPreviewParent.transform);
+		NewCharacter("Character", ei.randomizer.transform, 0f, 0f, "Idle");
+		foreach (string thing in new[] { "Bench", "Tree" })
+			Sr(thing, ei.targetPreviewParent.transform, 0f, 0f, Spr(thing, 80, 80), 0).gameObject.SetActive(false);
+		for (int i = 0; i < ei.targetPreviewParent.transform.childCount; i++)
+			ei.targetPreviewParent.transform.GetChild(i).localScale = Vector3.one * 100f;
+		Btn("PreviousButton", edit, -500f, 20f, 100f, 100f, ei.PreviousTargetPreview);
+		Btn("NextButton", edit, 500f, 20f, 100f, 100f, ei.NextTargetPreview);
+		ei.shuffleBodyPartsButton = Btn("ShuffleButton", edit, 300f, -200f, 200f, 80f, ei.ShuffleBodyParts).gameObject;
+		Btn("PositionButton", edit, -300f, -200f, 200f, 80f, ei.PositionSelectedTarget);
+		Btn("SendButton", edit, 0f, -200f, 200f, 80f, ei.SendTarget);
+
+		RectTransform position = Ui("TargetPositionPanel", canvas, 0f, -450f, 1200f, 120f);
+		ei.targetPositionPanel = position.gameObject;
+		position.gameObject.SetActive(false);
+		Btn("PushButton", position, -450f, 0f, 200f, 100f, ei.PushLayer);
+		Btn("PullButton", position, -150f, 0f, 200f, 100f, ei.PullLayer);
+		Btn("ResetLayerButton", position, 150f, 0f, 200f, 100f, ei.ResetLayer);
+		Btn("DoneButton", position, 450f, 0f, 200f, 100f, ei.DonePositioningTarget);
 	}
 }

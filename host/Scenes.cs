@@ -15,15 +15,17 @@ public static partial class Scenes
 {
 	const string inGame = "Additive-InGame";
 
-	// Registers a builder for each scene name the game loads.
-	public static void RegisterAll()
+	// Registers a builder for each scene name the game loads; the settings named (Sett's bool
+	// fields) are on in the first scene's Sett.
+	public static void RegisterAll(params string[] settings)
 	{
-		Register(LevelManager.menuLevelSelection, Menu);
+		Register(LevelManager.menuLevelSelection, () => Menu(settings));
 		foreach (string level in LevelManager.requiredLevelSequence) {
 			string l = level;
 			Register(l, () => Level(l));
 		}
 		Register(inGame, InGame);
+		Register("Additive-CustomBuilder", CustomBuilder);
 		// the levels with an epilogue, as LevelManager lists them (privately)
 		string[] epilogues = (string[])typeof(LevelManager).GetField("epilogues", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		foreach (string level in epilogues) {
@@ -188,9 +190,10 @@ public static partial class Scenes
 
 	// The first scene: the persistent managers (each keeps itself once across loads), the fade and
 	// the level selection.
-	static void Menu()
+	static void Menu(string[] settings)
 	{
-		Add<Sett>(Obj("Sett"));
+		Sett sett = Add<Sett>(Obj("Sett"));
+		foreach (string name in settings) typeof(Sett).GetField(name).SetValue(sett, true);
 
 		GameObject lm = Obj("LevelManager");
 		Add<LevelManager>(lm);
@@ -275,6 +278,14 @@ public static partial class Scenes
 		Txt("Text", Btn("ResetYes", sure, 100f, 0f, 200f, 100f, lsi.PlayButtonSound, lsi.ResetGame).transform, 0f, 0f, 200f, 100f, "Yes");
 		lsi.resetButtonNo = Btn("ResetNo", sure, 400f, 0f, 200f, 100f, lsi.PlayButtonSound, lsi.ToggleResetInterface).gameObject;
 		Txt("Text", lsi.resetButtonNo.transform, 0f, 0f, 200f, 100f, "No");
+
+		// the update check of iOS enterprise builds, with its notice (on other builds it removes itself)
+		RectTransform updateCanvas = Canvas("UpdateCheck", 60);
+		UpdateCheck uc = Add<UpdateCheck>(updateCanvas.gameObject);
+		uc.updateNotificationPanel = Img("UpdateNotification", updateCanvas, 0f, 0f, 900f, 400f, Spr("NoticeBackground", 900, 400)).gameObject;
+		uc.updateNotificationText = Txt("Text", uc.updateNotificationPanel.transform, 0f, 60f, 860f, 200f, "");
+		Txt("Text", Btn("UpdateButton", uc.updateNotificationPanel.transform, 200f, -120f, 300f, 100f, uc.GoToUpdate).transform, 0f, 0f, 300f, 100f, "Update");
+		Txt("Text", Btn("SkipButton", uc.updateNotificationPanel.transform, -200f, -120f, 300f, 100f, uc.SkipUpdate).transform, 0f, 0f, 300f, 100f, "Later");
 	}
 
 	#endregion
@@ -348,7 +359,7 @@ public static partial class Scenes
 			tc.creditsType = roles[i];
 			Add<TriggerSoundQuickTap>(c.gameObject).soundOnQuickTap = new Sound(sounds[i]);
 		}
-		RandomizerFor(null);
+		RandomizerFor<CharacterRandomizer>(null);
 	}
 
 	#endregion

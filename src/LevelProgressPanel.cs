@@ -20,7 +20,8 @@ public class LevelProgressPanel : MonoBehaviour {
 
 	void Start () {
 		// entering a level again shows what its last find showed; levels without targets show nothing until their challenge is done
-		if (!Findable.LevelHasTargets()) {
+		string level = LevelManager.CurrentLevel();
+		if (!Findable.LevelHasTargets() && !(SaveGame.HasLevelSessionData(level) && SaveGame.GetLevelChallengeCompleted(level))) {
 			targetsLeftPanel.SetActive(false);
 			loadLevelButton.SetActive(false);
 		} else if (Findable.TargetsLeftForUnlock() > 0) {

@@ -159,8 +159,9 @@ public class TriggerRotate : TriggerBehaviour
 			if (currentAngle < minAngle)
 				currentAngle = minAngle;
 
-			//Clamp it again just to be sure.
-			currentAngle = MiniatureTools.MathFloat.ClampAngle(currentAngle, -0.5f * maxAngles, 0.5f * maxAngles,
+			//Clamp it again just to be sure (a full turn's ends are 360 apart and would swap).
+			if (maxAngles < 360)
+				currentAngle = MiniatureTools.MathFloat.ClampAngle(currentAngle, -0.5f * maxAngles, 0.5f * maxAngles,
 				MiniatureTools.MathFloat.WrapAngle(spriteAngle + (360f - maxAnglesBase)));
 
 			//Set the new angle.

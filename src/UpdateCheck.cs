@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public class UpdateCheck : MonoBehaviour {
 
-	static string updateCheckURL = "https://downloads.example/apps/game/manifest.plist";
+	internal static string updateCheckURL = "https://downloads.example/apps/game/manifest.plist";
 	const string installURL = "itms-services://?action=download-manifest&url=https://downloads.example/apps/game/manifest.plist";
 
 	public GameObject updateNotificationPanel;

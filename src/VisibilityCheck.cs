@@ -11,7 +11,7 @@ public class VisibilityCheck : ValueBehaviour
         if (renderersToCheck == null || renderersToCheck.Length == 0)
             return 1;
         Bounds myBounds = localBounds;
-        myBounds.center = transform.position;
+        myBounds.center = transform.position + localBounds.center;
         SpriteRenderer[] otherSprites = LevelTools.GetOverlappingSpritesByBounds(myBounds, renderersToCheck, renderersToCheck[0].sortingLayerID);
         if (otherSprites == null || otherSprites.Length == 0)
             return 1;

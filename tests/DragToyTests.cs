@@ -63,6 +63,32 @@ public class DragToyTests : Kit
 		Assert.Equal(4.5f, pointer.transform.position.x, 4);
 	}
 
+	// Press on the knob's rim at angle from (degrees), go round to angle to, release.
+	static void Turn(float from, float to)
+	{
+		Vector2 At(float a) => new Vector2(0.4f * Mathf.Cos(a * Mathf.Deg2Rad), 0.4f * Mathf.Sin(a * Mathf.Deg2Rad));
+		Press(At(from));
+		for (int i = 1; i <= 20; i++) {
+			EngineHost.mousePosition = Camera.main.WorldToScreenPoint(At(Mathf.Lerp(from, to, i / 20f)));
+			EngineHost.Step();
+		}
+		Release();
+	}
+
+	[Fact]
+	public void FullTurnKnobStaysAtItsEndWhenTurnedPastIt()
+	{
+		var knob = Make<TriggerRotate>("Knob", set: k => k.maxAngles = 360);
+		Frames(1);
+		Assert.Equal(0f, knob.currentValue, 4);
+		Turn(0f, 200f);
+		Assert.Equal(1f, knob.currentValue, 4);
+		Near(new Vector3(-1f, 0f, 0f), knob.transform.rotation * Vector3.right);
+		Turn(180f, 90f);
+		Assert.Equal(0.5f, knob.currentValue, 4);
+		Near(Vector3.up, knob.transform.rotation * Vector3.right);
+	}
+
 	[Fact]
 	public void HeldButtonSlidesHandleWithInertia()
 	{

@@ -48,6 +48,17 @@ public class InteractionTests : GameKit
 	}
 
 	[Fact]
+	public void ALevelsPuffGoesOncePlayed()
+	{
+		Boot();
+		Go("JungleTutorial");
+		Tap(0f, -1f);
+		Assert.Equal(1, Smokes);
+		EngineHost.RunSeconds(1f);
+		Assert.Equal(0, Smokes);
+	}
+
+	[Fact]
 	public void ATriggerTakesTapsOnlyWhileItsRequirementIsMet_AtPressAndRelease()
 	{
 		ValueBehaviour lamp = Make<ValueBehaviour>("Lamp");

@@ -6,10 +6,9 @@ using Xunit;
 public class KioskTests : LateJobsKit
 {
 	// The menu booted with the kiosk setting, then the level loaded as the menu loads it.
-	static void Kiosk(string level, bool on = true)
+	static void Kiosk(string level)
 	{
-		Boot(LevelManager.menuLevelSelection);
-		Sett.ings.resetAfter30Seconds = on;
+		Boot(LevelManager.menuLevelSelection, "resetAfter30Seconds");
 		LevelManager.LoadLevel(level);
 		EngineHost.RunSeconds(1f);
 		Assert.Equal(level, Scene());

@@ -24,10 +24,11 @@ public abstract class LateJobsKit : Kit
 		Application.targetFrameRate = -1;
 	}
 
-	// The host's scenes, the named one loaded as the player's boot loads the first.
-	protected static void Boot(string scene)
+	// The host's scenes, the named one loaded as the player's boot loads the first, with the named
+	// settings of the first scene's Sett on.
+	protected static void Boot(string scene, params string[] settings)
 	{
-		Scenes.RegisterAll();
+		Scenes.RegisterAll(settings);
 		EngineHost.LoadFirstScene(scene);
 		Frames(2);
 	}

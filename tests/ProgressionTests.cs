@@ -16,18 +16,20 @@ public class ProgressionTests : GameKit
 		cam.AddComponent<CameraBehaviour>();
 	}
 
+	// A level without targets: its challenge is done when the bell is tapped.
+	static void BootWithChallenge() => Boot(before: () => EngineHost.RegisterScene("CampingTutorial", () => {
+		Camera();
+		new GameObject("LevelResources").AddComponent<LevelResources>();
+		GameObject bell = new GameObject("Bell");
+		LoadLevelHelper helper = bell.AddComponent<LoadLevelHelper>();
+		bell.AddComponent<TriggerScriptEventsQuickTap>().onTriggerQuickTap.AddListener(helper.FinishChallenge);
+	}));
+
 	[Fact]
 	public void FinishingAChallengeUnlocksTheNextLevelOnce()
 	{
 		WriteSave(LevelManager.menuLevelSelection, new[] { Level("CampingTutorial", visited: false) });
-		// a level without targets: its challenge is done when the bell is tapped
-		Boot(before: () => EngineHost.RegisterScene("CampingTutorial", () => {
-			Camera();
-			new GameObject("LevelResources").AddComponent<LevelResources>();
-			GameObject bell = new GameObject("Bell");
-			LoadLevelHelper helper = bell.AddComponent<LoadLevelHelper>();
-			bell.AddComponent<TriggerScriptEventsQuickTap>().onTriggerQuickTap.AddListener(helper.FinishChallenge);
-		}));
+		BootWithChallenge();
 		Go("CampingTutorial");
 		Assert.Null(Obj("LoadLevelButton"));
 		Tap(0f, 0f);
@@ -38,6 +40,19 @@ public class ProgressionTests : GameKit
 		Assert.Equal("Go to Camping", Get<Button>("LoadLevelButton").GetComponentInChildren<Text>().text);
 		EngineHost.RunSeconds(2.5f);
 		Assert.Equal("Challenge done!", Text("Header"));
+	}
+
+	[Theory]
+	[InlineData(false, "Go to Camping")]
+	[InlineData(true, "Back to the menu")]
+	public void EnteringADoneChallengeAgain_OffersTheWayOn(bool nextDone, string button)
+	{
+		WriteSave(LevelManager.menuLevelSelection, nextDone ? new[] { Done("CampingTutorial")[0], Level("Camping", challenge: true) }
+			: Done("CampingTutorial"));
+		BootWithChallenge();
+		Go("CampingTutorial");
+		Assert.Equal(button, Get<Button>("LoadLevelButton").GetComponentInChildren<Text>().text);
+		Assert.Null(Obj("TargetsLeft"));
 	}
 
 	[Fact]
@@ -143,17 +158,14 @@ public class ProgressionTests : GameKit
 	[Fact]
 	public void CustomLevelsLoadWithTheInterfaceOrTheEditor_AndKeepNoProgress()
 	{
-		Boot(before: () => {
-			EngineHost.RegisterScene("MyLevel", () => Camera());
-			EngineHost.RegisterScene("Additive-CustomBuilder", () => Make<ScreenFade>("CustomBuilder", set: f => f.image = f.gameObject.AddComponent<Image>()));
-		});
+		Boot(before: () => EngineHost.RegisterScene("MyLevel", () => Camera()));
 		LevelManager.LoadCustomLevel("MyLevel");
 		EngineHost.RunSeconds(1.5f);
 		Assert.Equal("MyLevel", Active);
 		Assert.NotNull(Obj("TargetsPanel"));
 		LevelManager.LoadCustomLevelEditor("MyLevel");
 		EngineHost.RunSeconds(1.5f);
-		Assert.NotNull(Obj("CustomBuilder"));
+		Assert.NotNull(Obj("CustomEditor"));
 		Assert.Null(Obj("TargetsPanel"));
 		Assert.False(SaveGame.HasLevelSessionData("MyLevel"));
 		Assert.DoesNotContain(logs, l => l.Contains("[GameAnalytics]"));

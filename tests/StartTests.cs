@@ -1,4 +1,5 @@
 // Job 1: the host's own boot, with typed commands and a data folder.
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -24,5 +25,14 @@ public class StartTests : GameKit
 		Assert.Contains("[JungleTutorial] (active)", o);
 		Assert.Contains("Ada (-6, 2.5) target found", o);
 		Assert.Contains("Bo (-3, -2) target\n", o.Replace("\r", ""));
+	}
+
+	[Fact]
+	public void AnUnknownSettingOrInstallModeIsRefused_ListingTheNames()
+	{
+		ArgumentException e = Assert.Throws<ArgumentException>(() => Program.Run(new[] { "--set", "noSuch" }, new StringReader(""), new StringWriter()));
+		Assert.Contains("checkForUpdates", e.Message);
+		e = Assert.Throws<ArgumentException>(() => Program.Run(new[] { "--install-mode", "Nope" }, new StringReader(""), new StringWriter()));
+		Assert.Contains("Enterprise", e.Message);
 	}
 }

@@ -2,9 +2,10 @@
 // newer version is offered. The manifest is served from a local listener on 127.0.0.1 only.
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -13,13 +14,12 @@ using Xunit;
 
 public class UpdateCheckTests : LateJobsKit, IDisposable
 {
-	static readonly FieldInfo url = typeof(UpdateCheck).GetField("updateCheckURL", BindingFlags.NonPublic | BindingFlags.Static);
-	readonly string gameUrl = (string)url.GetValue(null);
+	readonly string gameUrl = UpdateCheck.updateCheckURL;
 	readonly HttpListener server = new HttpListener();
 	int requests;
 
-	// Serves a manifest whose 34th line holds the version, or 404 when version is null.
-	void Serve(string version)
+	// Serves a manifest whose 34th line holds the version, or 404 when version is null; the address.
+	string Serve(string version)
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -28,7 +28,7 @@ public class UpdateCheckTests : LateJobsKit, IDisposable
 		string prefix = "http://127.0.0.1:" + port + "/";
 		server.Prefixes.Add(prefix);
 		server.Start();
-		url.SetValue(null, prefix + "manifest.plist");
+		UpdateCheck.updateCheckURL = prefix + "manifest.plist";
 		StringBuilder manifest = new StringBuilder();
 		for (int i = 0; i < 40; i++)
 			manifest.Append(i == 33 ? "\t\t\t\t<string>" + version + "</string>" : "<key>line" + i + "</key>").Append('\n');
@@ -44,23 +44,29 @@ public class UpdateCheckTests : LateJobsKit, IDisposable
 				}
 			} catch (Exception) { }
 		}) { IsBackground = true }.Start();
+		return prefix + "manifest.plist";
 	}
 
 	public void Dispose()
 	{
-		url.SetValue(null, gameUrl);
+		UpdateCheck.updateCheckURL = gameUrl;
 		EngineHost.installMode = ApplicationInstallMode.Unknown;
 		if (server.IsListening) server.Stop();
 		server.Close();
 	}
 
+	// The first scene's check, booted with the setting on or off.
 	static UpdateCheck Check(bool setting = true)
 	{
-		Make<Sett>("Sett", set: s => s.checkForUpdates = setting);
-		return Make<UpdateCheck>("UpdateCheck", set: u => {
-			u.updateNotificationPanel = Child(u.transform, "Panel");
-			u.updateNotificationText = Child(u.updateNotificationPanel.transform, "Text").AddComponent<Text>();
-		});
+		Boot(LevelManager.menuLevelSelection, setting ? new[] { "checkForUpdates" } : new string[0]);
+		return Find<UpdateCheck>("UpdateCheck");
+	}
+
+	// Typed commands as a player types them, a moment apart, so the answer has time to come.
+	class Typed : StringReader
+	{
+		public Typed(string s) : base(s) { }
+		public override string ReadLine() { Thread.Sleep(50); return base.ReadLine(); }
 	}
 
 	static void Until(Func<bool> done)
@@ -81,15 +87,12 @@ public class UpdateCheckTests : LateJobsKit, IDisposable
 	[Fact]
 	public void NewerVersionIsOfferedAndOpensTheInstall()
 	{
-		Serve("1.1");
-		Enterprise();
-		UpdateCheck uc = Check();
-		Until(() => uc.updateNotificationPanel.activeSelf);
-		Assert.Equal("Your version: 1.0\nNew version: 1.1", uc.updateNotificationText.text);
-		Button go = Child(uc.updateNotificationPanel.transform, "Update").AddComponent<Button>();
-		go.onClick.AddListener(uc.GoToUpdate);
-		Click(go);
-		Assert.Contains(logs, l => l.StartsWith("[Log] OpenURL itms-services://?action=download-manifest"));
+		string url = Serve("1.1");
+		StringWriter o = new StringWriter();
+		Program.Run(new[] { "--data", EngineHost.persistentDataPath, "--platform", "IPhonePlayer", "--install-mode", "Enterprise",
+			"--set", "checkForUpdates", "--update-url", url }, new Typed(string.Concat(Enumerable.Repeat("wait 0.1\n", 20)) + "dump\nclick UpdateButton\nquit\n"), o);
+		Assert.Contains("text \"Your version: 1.0\nNew version: 1.1\"", o.ToString());
+		Assert.Contains("[Log] OpenURL itms-services://?action=download-manifest", o.ToString());
 	}
 
 	// Up to date: the check goes away; no answer: a warning and nothing offered.

@@ -242,4 +242,17 @@ public class VisualToyTests : Kit
 		Tap(0f, 0f);
 		Assert.Equal(1, found);
 	}
+
+	[Fact]
+	public void HiddenThingChecksTheBoxItDraws_NotItsPivot()
+	{
+		SpriteRenderer curtain = Sr("Curtain", 0f, 0f, 5);
+		var seen = Make<VisibilityCheck>("Mouse", set: v => {
+			v.localBounds = new Bounds(new Vector3(2f, 0f, 0f), Vector3.one * .05f);
+			v.renderersToCheck = new[] { curtain };
+		});
+		Assert.Equal(1f, seen.GetCurrentValue());
+		curtain.transform.position = new Vector3(2f, 0f, 0f);
+		Assert.Equal(0f, seen.GetCurrentValue());
+	}
 }
