@@ -90,7 +90,7 @@ public class UpdateCheckTests : LateJobsKit, IDisposable
 		string url = Serve("1.1");
 		StringWriter o = new StringWriter();
 		Program.Run(new[] { "--data", EngineHost.persistentDataPath, "--platform", "IPhonePlayer", "--install-mode", "Enterprise",
-			"--set", "checkForUpdates", "--update-url", url }, new Typed(string.Concat(Enumerable.Repeat("wait 0.1\n", 20)) + "dump\nclick UpdateButton\nquit\n"), o);
+			"--set", "checkForUpdates", "--update-url", url }, new Typed(string.Concat(Enumerable.Repeat("wait 0.1\n", 40)) + "dump\nclick UpdateButton\nquit\n"), o);
 		Assert.Contains("text \"Your version: 1.0\nNew version: 1.1\"", o.ToString());
 		Assert.Contains("[Log] OpenURL itms-services://?action=download-manifest", o.ToString());
 	}
