@@ -50,10 +50,10 @@ public static class Program
 		RuntimePlatform p;
 		if (platform == null)
 			p = OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-		else if (!Enum.TryParse(platform, true, out p) || int.TryParse(platform, out _))
+		else if (!IsName(platform, out p))
 			throw new ArgumentException("unknown platform: " + platform + " (one of " + string.Join(", ", Enum.GetNames(typeof(RuntimePlatform))) + ")");
 		ApplicationInstallMode install = ApplicationInstallMode.Unknown;
-		if (installMode != null && (!Enum.TryParse(installMode, true, out install) || int.TryParse(installMode, out _)))
+		if (installMode != null && !IsName(installMode, out install))
 			throw new ArgumentException("unknown install mode: " + installMode + " (one of " + string.Join(", ", Enum.GetNames(typeof(ApplicationInstallMode))) + ")");
 		// the settings a build is made with: Sett's public bool fields
 		string[] settingNames = typeof(Sett).GetFields().Where(f => f.FieldType == typeof(bool) && !f.IsStatic).Select(f => f.Name).ToArray();
@@ -145,7 +145,7 @@ public static class Program
 			case "key":
 				KeyCode[] keys = w.Skip(1).Select(k => {
 					KeyCode c;
-					if (!Enum.TryParse(k, true, out c) || int.TryParse(k, out _)) throw new FormatException("unknown key: " + k);
+					if (!IsName(k, out c)) throw new FormatException("unknown key: " + k);
 					return c;
 				}).ToArray();
 				EngineHost.HoldKeys(keys);
@@ -169,6 +169,12 @@ public static class Program
 			output.WriteLine(e.Message + "; " + Help);
 			return true;
 		}
+	}
+
+	// The enum value of that name, any case; a number is no name.
+	static bool IsName<T>(string name, out T value) where T : struct
+	{
+		return Enum.TryParse(name, true, out value) && !int.TryParse(name, out _);
 	}
 
 	static float Num(string[] w, int i)

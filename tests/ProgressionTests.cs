@@ -47,8 +47,7 @@ public class ProgressionTests : GameKit
 	[InlineData(true, "Back to the menu")]
 	public void EnteringADoneChallengeAgain_OffersTheWayOn(bool nextDone, string button)
 	{
-		WriteSave(LevelManager.menuLevelSelection, nextDone ? new[] { Done("CampingTutorial")[0], Level("Camping", challenge: true) }
-			: Done("CampingTutorial"));
+		WriteSave(LevelManager.menuLevelSelection, nextDone ? Done("CampingTutorial", "Camping") : Done("CampingTutorial"));
 		BootWithChallenge();
 		Go("CampingTutorial");
 		Assert.Equal(button, Get<Button>("LoadLevelButton").GetComponentInChildren<Text>().text);

@@ -28,7 +28,8 @@ public class UpdateCheckTests : LateJobsKit, IDisposable
 		string prefix = "http://127.0.0.1:" + port + "/";
 		server.Prefixes.Add(prefix);
 		server.Start();
-		UpdateCheck.updateCheckURL = prefix + "manifest.plist";
+		string url = prefix + "manifest.plist";
+		UpdateCheck.updateCheckURL = url;
 		StringBuilder manifest = new StringBuilder();
 		for (int i = 0; i < 40; i++)
 			manifest.Append(i == 33 ? "\t\t\t\t<string>" + version + "</string>" : "<key>line" + i + "</key>").Append('\n');
@@ -44,7 +45,7 @@ public class UpdateCheckTests : LateJobsKit, IDisposable
 				}
 			} catch (Exception) { }
 		}) { IsBackground = true }.Start();
-		return prefix + "manifest.plist";
+		return url;
 	}
 
 	public void Dispose()
