@@ -19,7 +19,7 @@ public class AccessoryModifier : MonoBehaviour {
 
 	public void Apply () {
         foreach (Character c in charactersInRange) {
-            if (Random.Range(0, 100) < (modifyingChance - 1)) {
+            if (Random.Range(0, 100) < modifyingChance) {
                 if (Random.value > 0.5f) {
                     c.armL.sprite = armsWithAccessory[Random.Range(0, armsWithAccessory.Length)];
                 } else {

@@ -62,7 +62,7 @@ public class AmbientSource : MonoBehaviour {
         }
 
 
-        if (!sound.playAny) {
+        if (!sound.playAny || clips.Length == 1) {
             source.clip = clips[currentClipId];
         } else if(maxTimeBetweenPlays == 0) {
             currentClipId = Random.Range(0, clips.Length);
@@ -113,16 +113,19 @@ public class AmbientSource : MonoBehaviour {
 
     public void FadeIn(float fadeTime = 1.0f) {
         StopAllCoroutines();
+        isFadingVolume = isFadingPitch = false;
         StartCoroutine(FadeVolume(originalVolume, fadeTime));
     }
 
     public void FadeOutToZeroInTime(float fadeTime = 1.0f) {
         StopAllCoroutines();
+        isFadingVolume = isFadingPitch = false;
         StartCoroutine(FadeVolume(0, fadeTime));
     }
 
     public void FadeOutInHalfASecondToVolume(float volume) {
         StopAllCoroutines();
+        isFadingVolume = isFadingPitch = false;
         StartCoroutine(FadeVolume(volume, 0.5f));
     }
 
@@ -141,6 +144,7 @@ public class AmbientSource : MonoBehaviour {
 
     public void FadePitchInHalfASecond(float pitch) {
         StopAllCoroutines();
+        isFadingVolume = isFadingPitch = false;
         StartCoroutine(FadePitch(pitch, 0.5f));
     }
 

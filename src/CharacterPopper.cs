@@ -49,6 +49,9 @@ public class CharacterPopper : MonoBehaviour {
 	}
 
 	void ShowOne() {
+		if (hidden.Count == 0) {
+			return;
+		}
 		MiniatureTools.ListTools.Shuffle(hidden);
 		shown.Add(hidden[0]);
 		Show(hidden[0]);

@@ -22,7 +22,7 @@ public class Creator : MonoBehaviour {
 	/// </summary>
 	public void CreateObject () {
         if (createdObjects.Count >= maxObjectCount) { return; }
-        if (Time.time < lastCreateTime + cooldown) { return; }
+        if (lastCreateTime != 0 && Time.time < lastCreateTime + cooldown) { return; }
         lastCreateTime = Time.time;
         GameObject newObj = (GameObject)Instantiate(objectToCreate, transform.position + (Vector3)createPosition, Quaternion.identity);
         createdObjects.Add(newObj.transform);

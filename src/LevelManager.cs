@@ -432,7 +432,7 @@ public class LevelManager : MonoBehaviour {
 
 	// calculate previous level based on current level
 	public static string PreviousLevel() {
-		return requiredLevelSequence[(Array.IndexOf(requiredLevelSequence, CurrentLevel()) - 1)];
+		return requiredLevelSequence[Mathf.Max(0, Array.IndexOf(requiredLevelSequence, CurrentLevel()) - 1)];
 	}
 
 	// calculate previous level based on reference level

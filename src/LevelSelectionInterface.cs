@@ -30,7 +30,7 @@ public class LevelSelectionInterface : MonoBehaviour {
 	void Awake () {
 		instance = this;
 
-		if (!float.TryParse(PlayerPrefs.GetString("LastPlayedVersion", Application.version), out lastPlayedVersion)) {
+		if (!float.TryParse(PlayerPrefs.GetString("LastPlayedVersion", Application.version), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out lastPlayedVersion)) {
 			lastPlayedVersion = 100f;
 		}
 

@@ -32,13 +32,13 @@ public class MoveOnSinus : ValueBehaviour {
         // Amplitude is half of height. For example, height 0.03 gives ±0.015.
         dir = angle.ToVector3() * (height / 2);
         if (addRandomOffset) {
-            // A random phase replaces startOffset. The Translate moves the object to that phase,
-            // because Update applies only differences.
+            // A random phase replaces startOffset.
             currentValue = UnityEngine.Random.value;
             // Varies the loop time by ±20%. For example, 2 becomes 1.6 to 2.4 seconds.
             loopTime *= UnityEngine.Random.Range(0.8f, 1.2f);
-            transform.Translate(dir * Mathf.Sin(currentValue * Mathf.PI * 2));
         }
+        // The Translate moves the object to the start phase, because Update applies only differences.
+        transform.Translate(dir * Mathf.Sin(currentValue * Mathf.PI * 2));
         if (flipSpriteOnEnds) {
             sr = GetComponent<SpriteRenderer>();
             flippedOnStart = sr.flipX;

@@ -8,7 +8,7 @@ public class PositionFollow : MonoBehaviour {
     private Vector3 offset;
 
     private void Awake() {
-        if (meFollowObject != null) {
+        if (meFollowObject != null && maintainOffset) {
             // The offset is taken once here and then kept every LateUpdate.
             offset = meFollowObject.position - transform.position;
         }

@@ -51,7 +51,7 @@ public class Rotator : ValueBehaviour
                 {
                     rotationT -= Mathf.PI * 2;
                 }
-                currentValue = (rotationT / Mathf.PI * 2);
+                currentValue = (rotationT / (Mathf.PI * 2));
                 float degreesA = ((baseAngle - spriteAngle) * (clockwise ? -1 : 1)) + sineAngle * (Mathf.Sin(rotationT) / 2);
                 transform.localRotation = originalRotation * Quaternion.AngleAxis(degreesA, Vector3.forward);
             }

@@ -28,6 +28,7 @@ public class SaveGame {
 	public static void SaveAllData() {
 		instance.Save(instance.findableData, "/targets.data");
 		instance.Save(instance.sessionData, "/sessions.data");
+		instance.Save(instance.achievementData, "/achievements.data");
 	}
 
     public static void SaveAchievementData() {
@@ -74,7 +75,7 @@ public class SaveGame {
 	public static void ClearAllData(bool saveImmediately = false) {
 		instance.findableData = new SaveGame.FindableDataContainer();
 		instance.sessionData = new SaveGame.LevelSessionDataContainer();
-		instance.sessionData.lastResetTimeUtc = System.DateTimeOffset.UtcNow;
+		instance.sessionData.lastResetTimeUtc = System.DateTimeOffset.UtcNow.ToString("o");
         instance.achievementData = new SaveGame.AchievementDataContainer();
         if (saveImmediately) {
 			SaveGame.SaveAllData();
@@ -122,6 +123,16 @@ public class SaveGame {
 		}
 		catch (System.Exception e) {
 			Debug.LogError(e);
+		}
+		// a save file that is there but can't be read is moved aside, so the fresh data saved next doesn't replace it
+		if (data == null && System.IO.File.Exists(Application.persistentDataPath + relativePath)) {
+			try {
+				System.IO.File.Delete(Application.persistentDataPath + relativePath + ".unreadable");
+				System.IO.File.Move(Application.persistentDataPath + relativePath, Application.persistentDataPath + relativePath + ".unreadable");
+			}
+			catch (System.Exception e) {
+				Debug.LogError(e);
+			}
 		}
 		return data;
 	}
@@ -450,7 +461,7 @@ public class SaveGame {
 	[System.Serializable]
 	public class LevelSessionDataContainer {
 		public string lastLevelName = SceneManager.GetActiveScene().name;
-		public System.DateTimeOffset lastResetTimeUtc = System.DateTimeOffset.MinValue;
+		public string lastResetTimeUtc = System.DateTimeOffset.MinValue.ToString("o");
 		public LevelSessionData[] levelSessions = new LevelSessionData[0];
 		public LevelSessionDataContainer() {}
 		public void AddSessionData(LevelSessionData lsd) {

@@ -24,7 +24,7 @@ public class Shaker : ValueBehaviour
         else if (timer >= spf)
         {
             timer -= spf;
-            transform.localPosition = startPosition - (Vector3)shakeIntensity * 0.5f + new Vector3(Random.value * shakeIntensity.x * currentValue, Random.value * shakeIntensity.y * currentValue, 0);
+            transform.localPosition = startPosition - (Vector3)shakeIntensity * 0.5f * currentValue + new Vector3(Random.value * shakeIntensity.x * currentValue, Random.value * shakeIntensity.y * currentValue, 0);
         }
     }
     public void SetShakeIntensity(float val)

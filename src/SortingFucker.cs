@@ -23,7 +23,7 @@ public class SortingFucker : MonoBehaviour {
 		if (sortFucked) {
 
 			for (int i = 0; i < everything.Length; i++) {
-				everything[i].sortingOrder = sortedObjects[everything[i]];
+				if (sortedObjects.TryGetValue(everything[i], out int sortingOrder)) everything[i].sortingOrder = sortingOrder;
 			}
 
 			sortedObjects.Clear();

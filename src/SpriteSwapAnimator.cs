@@ -138,7 +138,7 @@ public class SpriteSwapAnimator : ValueBehaviour
             for (int t = 0; t < frames.Length; t++)
             {
 
-                int r = Random.Range(t, frames.Length - t);
+                int r = Random.Range(t, frames.Length);
                 Sprite tmp = frames[r];
                 frames[r] = frames[t];
                 frames[t] = tmp;

@@ -84,11 +84,11 @@ public class TriggerAnimationCurve : TriggerBehaviour {
 			yield return new WaitForEndOfFrame();
 		}
 		isPlaying = false;
+		endEvent.Invoke();
 		if (autoAnimateBack && animateBack) {
 			yield return new WaitForSeconds(autoAnimateTime);
 			played = false;
 			StartCoroutine(Animate(curveBackward, onBackwardEnd));
 		}
-		endEvent.Invoke();
 	}
 }

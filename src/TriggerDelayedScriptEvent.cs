@@ -20,7 +20,7 @@ public class TriggerDelayedScriptEvent : TriggerBehaviour {
         {
             return false;
         }
-        if (Time.time < lastTrigger + delay)
+        if (lastTrigger != 0 && Time.time < lastTrigger + delay)
         {
             return false;
         }

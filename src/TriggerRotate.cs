@@ -152,8 +152,8 @@ public class TriggerRotate : TriggerBehaviour
 
 
 			//Clamp to max angles.
-			float maxAngle = spriteAngle + (360f - maxAnglesBase) + 0.5f * maxAngles;
-			float minAngle = spriteAngle + (360f - maxAnglesBase) + -0.5f * maxAngles;
+			float maxAngle = MiniatureTools.MathFloat.WrapAngle(spriteAngle + (360f - maxAnglesBase)) + 360f + 0.5f * maxAngles;
+			float minAngle = MiniatureTools.MathFloat.WrapAngle(spriteAngle + (360f - maxAnglesBase)) + 360f + -0.5f * maxAngles;
 			if (currentAngle > maxAngle)
 				currentAngle = maxAngle;
 			if (currentAngle < minAngle)

@@ -15,7 +15,7 @@ public class TriggerSpawnParticle : TriggerBehaviour
 
 	public override bool TriggerQuickTap()
 	{
-		if (this.cooldown > 0f && Time.time < this.lastTapTime + this.cooldown)
+		if (this.cooldown > 0f && this.lastTapTime != 0f && Time.time < this.lastTapTime + this.cooldown)
 		{
 			return false;
 		}

@@ -23,7 +23,7 @@ public class TriggerSpriteSwap : TriggerBehaviour
 	{
 		for (int i = 0; i < this.sprites.Length; i++)
 		{
-			int num = UnityEngine.Random.Range(i, this.sprites.Length - i);
+			int num = UnityEngine.Random.Range(i, this.sprites.Length);
 			Sprite sprite = this.sprites[num];
 			this.sprites[num] = this.sprites[i];
 			this.sprites[i] = sprite;

@@ -44,6 +44,12 @@ public class TriggerToggleChildrenActive : TriggerBehaviour
 		}
 		else
 		{
+			// with every child hidden, a tap shows the first
+			if (!System.Array.Exists(this.objectsToToggle, child => child.activeInHierarchy))
+			{
+				this.objectsToToggle[0].SetActive(true);
+				return true;
+			}
 			for (int j = 0; j < this.objectsToToggle.Length; j++)
 			{
 				if (this.objectsToToggle[j].activeInHierarchy)

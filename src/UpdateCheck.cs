@@ -21,7 +21,7 @@ public class UpdateCheck : MonoBehaviour {
 			return;
 		}
 
-		if (!float.TryParse(Application.version, out currentVersion)) {
+		if (!float.TryParse(Application.version, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out currentVersion)) {
 			Debug.LogError("Wasn't able to convert Application.version to a float!");
 			GameObject.Destroy(gameObject);
 			return;
@@ -51,8 +51,9 @@ public class UpdateCheck : MonoBehaviour {
 
 		float latestVersion = 0f;
 
-		string versionLineInManifest = www.text.Split(new string[] { "\n", "\r\n" }, StringSplitOptions.None)[33];
-		latestVersion = float.Parse(RemoveHTMLTags(versionLineInManifest));
+		string[] manifestLines = www.text.Split(new string[] { "\n", "\r\n" }, StringSplitOptions.None);
+		string versionLineInManifest = manifestLines.Length > 33 ? manifestLines[33] : string.Empty;
+		float.TryParse(RemoveHTMLTags(versionLineInManifest), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out latestVersion);
 
 		if (latestVersion != 0 && latestVersion > currentVersion) {
 			updateNotificationText.text = "Your version: " + Application.version + "\nNew version: " + latestVersion;

@@ -90,6 +90,17 @@ public class DragToyTests : Kit
 	}
 
 	[Fact]
+	public void KnobWhoseRangeIsTurnedFromItsSpriteStillTurns()
+	{
+		var knob = Make<TriggerRotate>("Knob", set: k => k.maxAnglesBase = 90f);
+		Frames(1);
+		Assert.Equal(1f, knob.currentValue, 4);
+		Turn(-45f, -90f);
+		Assert.Equal(0.5f, knob.currentValue, 4);
+		Near(-Vector3.up, knob.transform.rotation * Vector3.right);
+	}
+
+	[Fact]
 	public void HeldButtonSlidesHandleWithInertia()
 	{
 		var handle = Make<SlideManual>("Handle", 5f, 0f, h => h.point1Green = new Vector2(2f, 0f));

@@ -45,6 +45,7 @@ public class MotionTests : Kit
 		}
 		Near(new Vector3(0f, 1f), wheel.transform.rotation * Vector3.right, 0.05f);
 		Near(new Vector3(0.7071f, 0.7071f), swing.transform.rotation * Vector3.right, 0.05f);
+		Assert.Equal(0.25f, swing.currentValue, 2);
 		Near(new Vector3(1f, 2f, 1f), balloon.transform.localScale);
 		Assert.InRange(shakes.Count, 2, 14);
 		Assert.All(shakes, p => Assert.InRange((p - new Vector3(6f, 0f, 0f)).magnitude, 0f, 0.15f));
@@ -57,11 +58,13 @@ public class MotionTests : Kit
 	{
 		var leader = Child(null, "Leader", 2f, 0f);
 		var lamp = Child(null, "Lamp");
-		var follower = Make<PositionFollow>("Follower", set: f => { f.meFollowObject = leader.transform; f.objectToFollowMe = lamp.transform; });
+		var follower = Make<PositionFollow>("Follower", set: f => { f.meFollowObject = leader.transform; f.objectToFollowMe = lamp.transform; f.maintainOffset = true; });
+		var shadow = Make<PositionFollow>("Shadow", 0f, -1f, f => f.meFollowObject = leader.transform);
 		leader.transform.position = new Vector3(3f, 1f, 0f);
 		Frames(1);
 		Near(new Vector3(1f, 1f, 0f), follower.transform.position);
 		Near(new Vector3(1f, 1f, 0f), lamp.transform.position);
+		Near(new Vector3(3f, 1f, 0f), shadow.transform.position);
 
 		Transform hat = null;
 		var dancer = Make<OverrideAnimatedTransforms>("Dancer", set: o => {

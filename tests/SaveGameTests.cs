@@ -37,7 +37,7 @@ public class SaveGameTests : GameKit
 	}
 
 	[Fact]
-	public void WithoutADataFileThePlayerPrefsCopyIsRead_ABrokenFileStartsEmpty()
+	public void WithoutADataFileThePlayerPrefsCopyIsRead_ABrokenFileStartsEmptyAndIsKeptAside()
 	{
 		PlayerPrefs.SetString("/sessions.data", "{\"lastLevelName\":\"Menu-LevelSelection\",\"levelSessions\":[" + Level("Jungle") + "]}");
 		File.WriteAllText(Path.Combine(EngineHost.persistentDataPath, "targets.data"), "{\"findableData\":[{\"level\"\n");
@@ -46,6 +46,7 @@ public class SaveGameTests : GameKit
 		Assert.Contains(logs, l => l.StartsWith("[Error]") && l.Contains("Json"));
 		Assert.Contains(Level("Jungle").TrimEnd('}'), Saved("sessions.data"));
 		Assert.Equal("{\"findableData\":[]}", Saved("targets.data").Trim());
+		Assert.Equal("{\"findableData\":[{\"level\"\n", Saved("targets.data.unreadable"));
 	}
 
 	[Fact]
@@ -105,7 +106,7 @@ public class SaveGameTests : GameKit
 		Boot();
 		Go("BusStation");
 		Find(0, 1, 2, 3, 4);
-		Assert.Equal("", Achievements);
+		Assert.Equal("{\"achievementData\":[]}", Achievements.Trim());
 		Go("City");
 		Find(0, 1, 2, 3, 4);
 		Assert.Equal("{\"achievementData\":[{\"achievementId\":\"citythemecompleted\"}]}", Achievements.Trim());

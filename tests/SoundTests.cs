@@ -70,9 +70,10 @@ public class SoundTests : Kit
 	[Fact]
 	public void AmbientSourcesLoopOrTakeTurnsAndFade()
 	{
-		AudioMixerGroup group = Sounds("Sea1", "Bird1", "Bird2").mixer.FindMatchingGroups("StaticAmbient")[0];
+		AudioMixerGroup group = Sounds("Sea1", "Bird1", "Bird2", "Owl1").mixer.FindMatchingGroups("StaticAmbient")[0];
 		var sea = Make<AmbientSource>("Sea", set: a => { a.sound = new Sound("Sea"); a.maxTimeBetweenPlays = 0f; a.GetComponent<AudioSource>().outputAudioMixerGroup = group; });
 		var birds = Make<AmbientSource>("Birds", set: a => { a.sound = new Sound("Bird"); a.maxTimeBetweenPlays = 1f; a.GetComponent<AudioSource>().outputAudioMixerGroup = group; });
+		var owl = Make<AmbientSource>("Owl", set: a => { a.sound = new Sound("Owl"); a.maxTimeBetweenPlays = 1f; a.GetComponent<AudioSource>().outputAudioMixerGroup = group; });
 		Frames(1);
 		AudioSource seaSource = sea.GetComponent<AudioSource>(), birdSource = birds.GetComponent<AudioSource>();
 		Assert.True(seaSource.isPlaying && seaSource.loop);
@@ -86,6 +87,7 @@ public class SoundTests : Kit
 		}
 		Assert.InRange(heard.Count, 2, 7);
 		Assert.All(heard.Skip(1).Zip(heard), p => Assert.NotEqual(p.First, p.Second));
+		Assert.Equal("Owl1", owl.GetComponent<AudioSource>().clip?.name);
 		sea.FadeOutToZeroInTime(0.5f);
 		EngineHost.RunSeconds(0.6f);
 		Assert.Equal(0f, seaSource.volume);

@@ -155,6 +155,12 @@ public class VisualToyTests : Kit
 		EngineHost.RunSeconds(1.1f);
 		Assert.Equal(1, back);
 		Assert.Equal(0f, values.Last());
+
+		int wound = 0;
+		Make<TriggerAnimationCurve>("Spring", 3f, 0f, t => { t.autoAnimateBack = true; t.onForwardEnd.AddListener(() => wound++); });
+		Tap(3f, 0f);
+		EngineHost.RunSeconds(1.1f);
+		Assert.Equal(1, wound);
 	}
 
 	[Fact]
