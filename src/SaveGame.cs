@@ -28,7 +28,7 @@ public class SaveGame {
 	public static void SaveAllData() {
 		instance.Save(instance.findableData, "/targets.data");
 		instance.Save(instance.sessionData, "/sessions.data");
-		instance.Save(instance.achievementData, "/achievements.data");
+		SaveAchievementData();
 	}
 
     public static void SaveAchievementData() {

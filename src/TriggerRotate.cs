@@ -152,8 +152,9 @@ public class TriggerRotate : TriggerBehaviour
 
 
 			//Clamp to max angles.
-			float maxAngle = MiniatureTools.MathFloat.WrapAngle(spriteAngle + (360f - maxAnglesBase)) + 360f + 0.5f * maxAngles;
-			float minAngle = MiniatureTools.MathFloat.WrapAngle(spriteAngle + (360f - maxAnglesBase)) + 360f + -0.5f * maxAngles;
+			float baseAngle = MiniatureTools.MathFloat.WrapAngle(spriteAngle + (360f - maxAnglesBase));
+			float maxAngle = baseAngle + 360f + 0.5f * maxAngles;
+			float minAngle = baseAngle + 360f + -0.5f * maxAngles;
 			if (currentAngle > maxAngle)
 				currentAngle = maxAngle;
 			if (currentAngle < minAngle)
@@ -162,7 +163,7 @@ public class TriggerRotate : TriggerBehaviour
 			//Clamp it again just to be sure (a full turn's ends are 360 apart and would swap).
 			if (maxAngles < 360)
 				currentAngle = MiniatureTools.MathFloat.ClampAngle(currentAngle, -0.5f * maxAngles, 0.5f * maxAngles,
-				MiniatureTools.MathFloat.WrapAngle(spriteAngle + (360f - maxAnglesBase)));
+				baseAngle);
 
 			//Set the new angle.
 			transform.rotation = Quaternion.AngleAxis(currentAngle, Vector3.forward);
