@@ -1,5 +1,5 @@
 using UnityEngine;
-using Um = UnityEngine.SceneManagement.SceneManager;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
 using System;
 
 public class LevelManager : MonoBehaviour {
@@ -51,7 +51,7 @@ public class LevelManager : MonoBehaviour {
 		instance = this;
 		DontDestroyOnLoad(gameObject);
 
-		Um.sceneLoaded += OnSceneLoaded;
+		SceneManager.sceneLoaded += OnSceneLoaded;
 		
 		// verify that all bits are present for every level. these bits are usually added on the level scene itself using the LevelResources script
 		SaveGame.VerifyLevels();
@@ -64,12 +64,12 @@ public class LevelManager : MonoBehaviour {
 			// load the main menu and skip the splashes
 			if (HasLevel(last) || last == menuLevelSelection) {
 				if (!Application.isEditor || (Application.isEditor && Sett.ings && !Sett.ings.playOpenSceneInEditor)) {
-					Um.LoadScene(last, UnityEngine.SceneManagement.LoadSceneMode.Single);
+					SceneManager.LoadScene(last, UnityEngine.SceneManagement.LoadSceneMode.Single);
 					return;
 				}
 			}
 		}
-		OnSceneLoaded(Um.GetActiveScene(), UnityEngine.SceneManagement.LoadSceneMode.Single);
+		OnSceneLoaded(SceneManager.GetActiveScene(), UnityEngine.SceneManagement.LoadSceneMode.Single);
 	}
 
 	void Start () {
@@ -345,7 +345,7 @@ public class LevelManager : MonoBehaviour {
 
 	public static void LoadScene(string levelToLoad) {
 		SaveGame.SaveAllData();
-		Um.LoadScene(levelToLoad);
+		SceneManager.LoadScene(levelToLoad);
 	}
 
 	void OnSceneLoaded(UnityEngine.SceneManagement.Scene s, UnityEngine.SceneManagement.LoadSceneMode mode) {
@@ -402,7 +402,7 @@ public class LevelManager : MonoBehaviour {
 
 	// NOT correct for epilogue levels! this function returns current LevelName, but with potential 'Epilogue' at the end
 	public static string CurrentLevel() {
-		return Um.GetActiveScene().name;
+		return SceneManager.GetActiveScene().name;
 	}
 
 	// determine whether or not the current level is at index 0 in requiredLevelSequence, i.e. if it's the first level
