@@ -67,16 +67,15 @@ public class CreditsCircle : MonoBehaviour
 		if (this.connectedCharacter.character != null)
 		{
 			this.characterInInterface.GetComponent<Animator>().enabled = false;
-			OverrideAnimatedTransforms component = this.characterInInterface.GetComponent<OverrideAnimatedTransforms>();
-			if (component != null)
+			OverrideAnimatedTransforms overrideAnimatedTransforms = this.characterInInterface.GetComponent<OverrideAnimatedTransforms>();
+			if (overrideAnimatedTransforms != null)
 			{
-				component.enabled = false;
+				overrideAnimatedTransforms.enabled = false;
 			}
 		}
 		yield return new WaitForSeconds(0.4f);
 		this.connectedCharacter.circle = null;
 		UnityEngine.Object.Destroy(base.gameObject);
-		yield break;
 	}
 
 	private IEnumerator AnimateRectRotation(Transform rect, Quaternion from, Quaternion to, float length)
@@ -89,7 +88,6 @@ public class CreditsCircle : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 		}
 		rect.rotation = to;
-		yield break;
 	}
 
 	private void UpdatePositionAndSize()
@@ -108,28 +106,28 @@ public class CreditsCircle : MonoBehaviour
 		{
 			this.revertToLastKnownPosition = false;
 		}
-		Vector3 vector = this.connectedCharacter.transform.TransformPoint(this.connectedCharacter.localCenter);
+		Vector3 worldPosition = this.connectedCharacter.transform.TransformPoint(this.connectedCharacter.localCenter);
 		if (this.revertToLastKnownPosition)
 		{
-			vector = this.lastKnownPosition;
+			worldPosition = this.lastKnownPosition;
 		}
 		else
 		{
-			this.lastKnownPosition = vector;
+			this.lastKnownPosition = worldPosition;
 		}
-		Vector3 vector2 = Camera.main.WorldToViewportPoint(vector);
-		Vector3 a = new Vector3(CreditsFeedback.instance.canvasRect.sizeDelta.x * (vector2.x - 0.5f), CreditsFeedback.instance.canvasRect.sizeDelta.y * (vector2.y - 0.5f), 0f);
-		this.panelToPosition.anchoredPosition = a;
+		Vector3 viewportPosition = Camera.main.WorldToViewportPoint(worldPosition);
+		Vector3 panelPosition = new Vector3(CreditsFeedback.instance.canvasRect.sizeDelta.x * (viewportPosition.x - 0.5f), CreditsFeedback.instance.canvasRect.sizeDelta.y * (viewportPosition.y - 0.5f), 0f);
+		this.panelToPosition.anchoredPosition = panelPosition;
 		this.characterInInterface.transform.position = this.characterLocator.position - this.connectedCharacter.localCenter;
 	}
 
 	private void UpdateSizes()
 	{
-		float num = 4f / Camera.main.orthographicSize;
-		this.circleTransform.sizeDelta = Vector2.one * num * 256f;
-		this.namePanel.anchoredPosition = new Vector2(0f, num * -111f);
+		float zoomScale = 4f / Camera.main.orthographicSize;
+		this.circleTransform.sizeDelta = Vector2.one * zoomScale * 256f;
+		this.namePanel.anchoredPosition = new Vector2(0f, zoomScale * -111f);
 		this.rolePanel.anchoredPosition = this.namePanel.anchoredPosition + new Vector2(0f, 30f);
-		this.characterInInterface.transform.localScale = Vector3.one * num * 256f;
+		this.characterInInterface.transform.localScale = Vector3.one * zoomScale * 256f;
 		this.characterInInterface.transform.position = this.characterLocator.position - this.connectedCharacter.localCenter;
 	}
 }

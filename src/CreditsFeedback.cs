@@ -14,8 +14,8 @@ public class CreditsFeedback : MonoBehaviour
 
 	public static void Show(TriggerCredits trigger)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(CreditsFeedback.instance.creditsCirclePrefab);
-		gameObject.transform.SetParent(CreditsFeedback.instance.transform, false);
-		gameObject.GetComponent<CreditsCircle>().PlayFoundAnimation(trigger);
+		GameObject circle = UnityEngine.Object.Instantiate<GameObject>(CreditsFeedback.instance.creditsCirclePrefab);
+		circle.transform.SetParent(CreditsFeedback.instance.transform, false);
+		circle.GetComponent<CreditsCircle>().PlayFoundAnimation(trigger);
 	}
 }

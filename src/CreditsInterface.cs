@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class CreditsInterface : MonoBehaviour
 {
-	[HeaderAttribute("Credit character randomization")]
+	[Header("Credit character randomization")]
 	public TextAsset creditNames;
 	public GameObject characterPrefab;
 	public float minDistBetweenCharacters;
@@ -14,24 +14,24 @@ public class CreditsInterface : MonoBehaviour
 	public float radiusIncrement = 0.8f;
 	public float randomRadiusOffset = 0.1f;
 
-	[HeaderAttribute("Sound randomization")]
+	[Header("Sound randomization")]
 	public List<Sound> possibleSounds = new List<Sound>();
 
 	public void Start()
 	{
-		TriggerCredits[] array = UnityEngine.Object.FindObjectsOfType<TriggerCredits>();
-		for (int i = 0; i < array.Length; i++)
+		TriggerCredits[] triggers = UnityEngine.Object.FindObjectsOfType<TriggerCredits>();
+		for (int i = 0; i < triggers.Length; i++)
 		{
-			TriggerCredits triggerCredits = array[i];
-			TriggerCredits randomCharacters = array[UnityEngine.Random.Range(0, array.Length)];
+			TriggerCredits triggerCredits = triggers[i];
+			TriggerCredits randomCharacter = triggers[UnityEngine.Random.Range(0, triggers.Length)];
 			Vector3 position = triggerCredits.transform.position;
-			triggerCredits.transform.position = randomCharacters.transform.position;
-			randomCharacters.transform.position = position;
-			TriggerSoundQuickTap component = triggerCredits.GetComponent<TriggerSoundQuickTap>();
-			TriggerSoundQuickTap component2 = randomCharacters.GetComponent<TriggerSoundQuickTap>();
-			Sound soundOnQuickTap = component.soundOnQuickTap;
-			component.soundOnQuickTap = component2.soundOnQuickTap;
-			component2.soundOnQuickTap = soundOnQuickTap;
+			triggerCredits.transform.position = randomCharacter.transform.position;
+			randomCharacter.transform.position = position;
+			TriggerSoundQuickTap quickTap = triggerCredits.GetComponent<TriggerSoundQuickTap>();
+			TriggerSoundQuickTap randomQuickTap = randomCharacter.GetComponent<TriggerSoundQuickTap>();
+			Sound soundOnQuickTap = quickTap.soundOnQuickTap;
+			quickTap.soundOnQuickTap = randomQuickTap.soundOnQuickTap;
+			randomQuickTap.soundOnQuickTap = soundOnQuickTap;
 		}
 		if (Application.platform == RuntimePlatform.tvOS)
 		{

@@ -15,8 +15,7 @@ public class CustomEditorInterface : MonoBehaviour
 	private void Awake()
 	{
 		CustomEditorInterface.instance = this;
-		Canvas[] array = this.canvases;
-		foreach (Canvas canvas in array)
+		foreach (Canvas canvas in this.canvases)
 		{
 			canvas.worldCamera = Camera.main;
 		}
