@@ -28,9 +28,9 @@ public class CameraFixed : CameraBehaviour {
 				if (Input.touchCount >= 2) {
 					int f0 = Input.GetTouch (0).fingerId;
 					int f1 = Input.GetTouch (1).fingerId;
-					Vector2 touchCurrentMag = Inp.ut.PreviousPosition(f0, 1) - Inp.ut.PreviousPosition (f1, 1);
-					Vector2 touchPrevMag = Inp.ut.Position(f0) - Inp.ut.Position(f1);
-					float changeVal = touchCurrentMag.magnitude - touchPrevMag.magnitude;
+					Vector2 touchPrevMag = Inp.ut.PreviousPosition(f0, 1) - Inp.ut.PreviousPosition (f1, 1);
+					Vector2 touchCurrentMag = Inp.ut.Position(f0) - Inp.ut.Position(f1);
+					float changeVal = touchPrevMag.magnitude - touchCurrentMag.magnitude;
 					if (wantedOrthographicSize > maximumOrthographicSize) {
 						wantedOrthographicSize += changeVal * 0.004f;
 					} else if (wantedOrthographicSize < minimumOrthographicSize) {

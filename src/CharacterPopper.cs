@@ -6,13 +6,13 @@ public class CharacterPopper : MonoBehaviour {
 
 	public Sound appearSound;
 
-	List<global::Character> shown = new List<global::Character>();
-	List<global::Character> hidden = new List<global::Character>();
+	List<Character> shown = new List<Character>();
+	List<Character> hidden = new List<Character>();
 
 	// Use this for initialization
 	void Start () {
 	
-		global::Character[] arr = FindObjectsOfType<global::Character>();
+		Character[] arr = FindObjectsOfType<Character>();
 		for (int i = 0; i < arr.Length; i++) {
 			hidden.Add(arr[i]);
 			arr[i].gameObject.SetActive(false);
@@ -78,7 +78,7 @@ public class CharacterPopper : MonoBehaviour {
 		}
 	}
 
-	void Show(global::Character c) {
+	void Show(Character c) {
 		c.gameObject.SetActive(true);
 		c.PlayAnimation(c.currentAnimation, -1);
 		SoundManager.PlayInterfaceSound(appearSound);

@@ -76,8 +76,8 @@ public class CharacterRandomizer : MonoBehaviour {
 	IEnumerator ApplyAccessoriesAfterStart () {
 		yield return new WaitForEndOfFrame();
 
-		foreach (AccessoryModifier a in GetAccessoryModifiers()) {
-			a.Apply();
+		foreach (AccessoryModifier modifier in GetAccessoryModifiers()) {
+			modifier.Apply();
 		}
 	}
 
