@@ -11,7 +11,7 @@ public class TriggerSlider : TriggerBehaviour
 	//Determines whether this is a "midpoint" slider. 
 	public bool centerIsZero = false;
 	//Whether we should still send a slider value even when we're not actively moving the slider.
-	[UnityEngine.Serialization.FormerlySerializedAsAttribute("sendSliderWhileReleased")]
+	[UnityEngine.Serialization.FormerlySerializedAs("sendSliderWhileReleased")]
 	public bool sendValueWhileReleased = false;
 	public bool invertedControls = false;
 	public ValueBehaviour.SendValueEvent OnSliderChange;

@@ -26,24 +26,23 @@ public class TriggerSpawnParticle : TriggerBehaviour
 
 	public void SpawnParticle()
 	{
-		Vector3 a = base.transform.position + (Vector3)this.spawnPosition + (Vector3)UnityEngine.Random.insideUnitCircle * this.spawnRadius;
+		Vector3 spawnPoint = base.transform.position + (Vector3)this.spawnPosition + (Vector3)UnityEngine.Random.insideUnitCircle * this.spawnRadius;
 		if (this.spawnAtInput)
 		{
-			a = Inp.ut.To2DWorld(Inp.ut.firstPosition, 0f);
+			spawnPoint = Inp.ut.To2DWorld(Inp.ut.firstPosition, 0f);
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.objectToSpawn, a, Quaternion.identity);
-		gameObject.SetActive(true);
+		GameObject particle = UnityEngine.Object.Instantiate<GameObject>(this.objectToSpawn, spawnPoint, Quaternion.identity);
+		particle.SetActive(true);
 		this.currentValue = 1f;
 		base.StopAllCoroutines();
 		base.StartCoroutine(this.ResetCurrentValue());
-		UnityEngine.Object.Destroy(gameObject, this.lifetime);
+		UnityEngine.Object.Destroy(particle, this.lifetime);
 	}
 
 	private IEnumerator ResetCurrentValue()
 	{
 		yield return new WaitForSeconds(this.lifetime);
 		this.currentValue = 0f;
-		yield break;
 	}
 
 	private void OnDrawGizmosSelected()

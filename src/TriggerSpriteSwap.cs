@@ -23,9 +23,9 @@ public class TriggerSpriteSwap : TriggerBehaviour
 	{
 		for (int i = 0; i < this.sprites.Length; i++)
 		{
-			int num = UnityEngine.Random.Range(i, this.sprites.Length);
-			Sprite sprite = this.sprites[num];
-			this.sprites[num] = this.sprites[i];
+			int randomIndex = UnityEngine.Random.Range(i, this.sprites.Length);
+			Sprite sprite = this.sprites[randomIndex];
+			this.sprites[randomIndex] = this.sprites[i];
 			this.sprites[i] = sprite;
 		}
 	}
@@ -82,6 +82,5 @@ public class TriggerSpriteSwap : TriggerBehaviour
 	{
 		yield return new WaitForEndOfFrame();
 		evnt.Invoke();
-		yield break;
 	}
 }

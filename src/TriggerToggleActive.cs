@@ -9,21 +9,19 @@ public class TriggerToggleActive : TriggerBehaviour
 	{
 		if (this.disableOnAwake)
 		{
-			GameObject[] array = this.objectsToToggle;
-			foreach (GameObject gameObject in array)
+			foreach (GameObject objectToToggle in this.objectsToToggle)
 			{
-				gameObject.SetActive(false);
+				objectToToggle.SetActive(false);
 			}
 		}
 	}
 
 	public override bool TriggerQuickTap()
 	{
-		GameObject[] array = this.objectsToToggle;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject objectToToggle in this.objectsToToggle)
 		{
-			bool active = (!gameObject.activeSelf) ? true : false;
-			gameObject.SetActive(active);
+			bool active = !objectToToggle.activeSelf;
+			objectToToggle.SetActive(active);
 		}
 		this.currentValue = ((this.currentValue != 1f) ? 1f : 0f);
 		return true;

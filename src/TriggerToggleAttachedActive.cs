@@ -10,10 +10,10 @@ public class TriggerToggleAttachedActive : TriggerBehaviour
 	{
 		if (this.disableConveyorLoad)
 		{
-			ConveyorBelt component = base.GetComponent<ConveyorBelt>();
-			if (component != null)
+			ConveyorBelt conveyorBelt = base.GetComponent<ConveyorBelt>();
+			if (conveyorBelt != null)
 			{
-				foreach (Transform attachedObject in component.load)
+				foreach (Transform attachedObject in conveyorBelt.load)
 				{
 					this.Attach(attachedObject);
 				}

@@ -34,11 +34,10 @@ public class TriggerToggleChildrenActive : TriggerBehaviour
 		}
 		if (!this.oneByOne)
 		{
-			GameObject[] array = this.objectsToToggle;
-			foreach (GameObject gameObject in array)
+			foreach (GameObject objectToToggle in this.objectsToToggle)
 			{
-				bool active = (!gameObject.activeSelf) ? true : false;
-				gameObject.SetActive(active);
+				bool active = !objectToToggle.activeSelf;
+				objectToToggle.SetActive(active);
 			}
 			this.currentValue = ((this.currentValue != 1f) ? 1f : 0f);
 		}

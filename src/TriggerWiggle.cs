@@ -55,7 +55,6 @@ public class TriggerWiggle : TriggerBehaviour
 		base.transform.rotation = orgRot;
 		UnityEngine.Object.Destroy(rotator);
 		this.isWiggling = false;
-		yield break;
 	}
 
 	private IEnumerator DirectionalWiggle()
@@ -71,6 +70,5 @@ public class TriggerWiggle : TriggerBehaviour
 		base.transform.position = orgPos;
 		UnityEngine.Object.Destroy(sinus);
 		this.isWiggling = false;
-		yield break;
 	}
 }
